@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+
+public class EmotsSequence : GameScreen
+{
+	public List<CloudObject> emots;
+
+	public float showTimeout;
+	protected float nextShowTimeout;
+	protected bool skipped;
+
+	protected OnBoolActionDone completedListener;
+
+	public Transform firstPosition;
+
+	protected List<CloudObject> spawned;
+	public bool guiSequence;
+
+	public override void show()
+	{
+		base.show();
+		skipped = false;
+		// The first cloud waits its own timeout, and each later one waits the sum of the timeouts
+		// before it. With 0.3 s each, they appear at 0.3, 0.6, 0.9 s.
+		float currTimeout = emots[0].getShowTimeout();
+		Vector3 currPos = firstPosition.position;
+
+		spawned = new List<CloudObject>();
+
+		for (int i = 0; i < emots.Count; i++)
+		{
+			StartCoroutine(scheduledShowEmot(emots[i], currPos, currTimeout));
+			// Each item's position is offset from the previous one by that item's nextObjectLoc.
+			currPos += emots[i].nextObjectLoc.localPosition;
+			currTimeout += emots[i].getShowTimeout();
+		}
+	}
+
+	public void setCompletiotionListener(OnBoolActionDone dn)
+	{
+		completedListener = dn;
+	}
+
+	protected IEnumerator scheduledShowEmot(CloudObject obj, Vector3 pos, float t)
+	{
+		yield return new WaitForSeconds(t);
+		// A skipped sequence still lets pending coroutines finish, but they spawn nothing.
+		if (!skipped)
+		{
+			// Clones are made each show and only hidden, not destroyed, in hide.
+			GameObject obj2 = Instantiate(obj.gameObject, pos, Quaternion.identity) as GameObject;
+			if (guiSequence)
+			{
+				// GUI sequences must render on the GUI layer, or the GUI camera will not see the
+				// clones.
+				GameEngine.SetLayerRecursively(obj2, GUIController.GUI_LAYER);
+			}
+
+			CloudObject cObj2 = obj2.GetComponent<CloudObject>();
+			cObj2.transform.parent = transform;
+			cObj2.show();
+
+			spawned.Add(cObj2);
+		}
+	}
+
+	public override void hide()
+	{
+		base.hide();
+		Debug.Log("Hiding emots sequence " + Time.time + " " + spawned.Count);
+		for (int i = 0; i < spawned.Count; i++)
+		{
+			spawned[i].hide();
+		}
+	}
+}

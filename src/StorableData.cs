@@ -1,0 +1,270 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using System.Text;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// Base for one persisted value under storeKey; setValue saves on every change.
+/// </summary>
+public class StoredValue
+{
+    public string storeKey;
+
+    public virtual void save()
+    {
+
+    }
+
+    public virtual void load(object val=null)
+    {
+
+    }
+
+    public virtual object getValue()
+    {
+        return null; 
+    }
+
+    public virtual void setValue(object obj)
+    {
+        save();
+    }
+}
+
+/// <summary>
+/// Stored as "key:value" pairs joined by "|", e.g. {3:1.5, 7:2} becomes "3:1.5|7:2".
+/// </summary>
+public class StoredFloatDictionary : StoredValue
+{
+    protected Dictionary<int, float> data;
+
+    protected string sep = "|";
+    protected string sep2 = ":";
+
+    /// <summary>
+    /// A malformed or duplicate entry makes the parse or Add throw and aborts the load.
+    /// </summary>
+    public override void load(object val)
+    {
+        string val2 = ObscuredPrefs.GetString(storeKey);
+
+        data = new Dictionary<int, float>();
+
+        char[] sepArr = sep2.ToCharArray();
+
+        if (val2 != null && val2!=string.Empty)
+        {
+            string[] arr = val2.Split(sep.ToCharArray());
+
+            for (int i = 0; i < arr.Length; i++)
+            {
+                string[] arr2 = arr[i].Split(sepArr);
+
+                int key = int.Parse(arr2[0]);
+                // Parsed with the current culture, matching the culture used when the value was
+                // written by ToString.
+                float val3 = float.Parse(arr2[1]);
+
+                data.Add(key, val3);
+            }
+        }        
+    }
+
+    public override object getValue()
+    {
+        return data;
+    }
+
+    public override void setValue(object obj)
+    {
+        data = (Dictionary<int, float>)obj;
+
+        save();
+    }
+
+    public override void save()
+    {
+        Dictionary<int, float>.Enumerator e = data.GetEnumerator();
+
+        string res = string.Empty;
+
+        StringBuilder sb = new StringBuilder();
+
+        int count = 0;
+
+        while (e.MoveNext())
+        {
+            sb.Append(e.Current.Key.ToString());
+
+            sb.Append(sep2);
+
+            sb.Append(e.Current.Value.ToString());
+
+            // Puts a separator between entries but not after the last one; count only advances
+            // while one is appended.
+            if (count < data.Keys.Count - 1)
+            {
+                count++;
+                sb.Append(sep);
+            }
+        }
+
+        ObscuredPrefs.SetString(storeKey, sb.ToString());
+
+        // Only the dictionary types flush prefs to disk here; scalar saves rely on a later Save.
+        ObscuredPrefs.Save();
+    }
+}
+
+
+/// <summary>
+/// Same "key:value|key:value" format as the float dictionary, with int values.
+/// </summary>
+public class StoredIntDictionary : StoredValue
+{
+    protected Dictionary<int, int> data;
+
+    protected string sep = "|";
+    protected string sep2 = ":";
+    
+    public override void load(object val)
+    {
+        string val2 = ObscuredPrefs.GetString(storeKey);
+
+        data = new Dictionary<int, int>();
+
+        char[] sepArr = sep2.ToCharArray();
+
+        if (val2 != null && val2 != string.Empty)
+        {
+            string[] arr = val2.Split(sep.ToCharArray());
+
+            for (int i = 0; i < arr.Length; i++)
+            {
+                string[] arr2 = arr[i].Split(sepArr);
+
+                int key = int.Parse(arr2[0]);
+                int val3 = int.Parse(arr2[1]);
+
+                data.Add(key, val3);
+            }
+        }
+    }
+
+    public override object getValue()
+    {
+        return data;
+    }
+
+    public override void setValue(object obj)
+    {
+        data = (Dictionary<int, int>)obj;
+
+        save();
+    }
+
+    public override void save()
+    {
+        Dictionary<int, int>.Enumerator e = data.GetEnumerator();
+
+        string res = string.Empty;
+
+        StringBuilder sb = new StringBuilder();
+
+        int count = 0;
+
+        while (e.MoveNext())
+        {
+            sb.Append(e.Current.Key.ToString());
+
+            sb.Append(sep2);
+
+            sb.Append(e.Current.Value.ToString());
+
+            if (count < data.Keys.Count - 1)
+            {
+                count++;
+                sb.Append(sep);
+            }
+        }
+
+        ObscuredPrefs.SetString(storeKey, sb.ToString());
+
+        ObscuredPrefs.Save();
+    }
+}
+
+
+public class StoredFloat : StoredValue
+{
+    protected ObscuredFloat value;
+    
+    public override void save()
+    {
+        ObscuredPrefs.SetFloat(storeKey, value);
+    }
+
+    public override void load(object val=null)
+    {
+        if (val == null)
+        {
+            value = (ObscuredFloat)ObscuredPrefs.GetFloat(storeKey);
+        }
+        else
+        {
+            // The default is cast to int first, so any fractional part of a float default is
+            // dropped.
+            value = (ObscuredFloat)ObscuredPrefs.GetFloat(storeKey, (int)val);
+        }
+    }
+
+    public override object getValue()
+    {
+        return value;
+    }
+
+    public override void setValue(object obj)
+    {
+        // obj must be a boxed float; a boxed int or double makes this cast throw.
+        value = (float)obj;
+        save();
+    }
+}
+
+//storedint implementation using the PlayerPrefs
+public class StoredInt : StoredValue
+{
+    protected ObscuredInt value;
+
+    public override void save()
+    {
+        ObscuredPrefs.SetInt(storeKey, value);
+    }
+
+    public override void load(object val=null)
+    {
+        if (val == null)
+        {
+            value = (ObscuredInt)ObscuredPrefs.GetInt(storeKey);
+        }
+        else
+        {
+            value = (ObscuredInt)ObscuredPrefs.GetInt(storeKey, (int)val);
+        }
+    }
+
+    public override object getValue()
+    {
+        return value;
+    }
+
+    public override void setValue(object obj)
+    {
+        // obj must be a boxed int, which is why callers cast ObscuredInt values to int before
+        // passing them.
+        value = (int)obj;
+
+        save();
+    }
+}

@@ -1,0 +1,169 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+public class TerrainGenerator:MonoBehaviour
+{
+    public RowSequence[] rowSequences;
+
+    public RowSequence emptyRowSequence;
+
+    public RowSequence topRowSequence;
+
+    public RowsProducer rowProducer;
+
+    protected int generated=0;
+
+    protected int checkPointsNumber;
+
+    public int totalToGenerate=100;
+
+    protected int currentRowSequence=0;
+
+    public RowPostprocessor[] rowPostprocessors;
+
+    public void init(int cellsNumber,int checkpoint,out int initial,int worldId,int prevRowsNumber)
+    {
+
+        rowProducer.init(cellsNumber,worldId);
+        
+        // This resumes at the sequence after the chosen checkpoint. generated counts rows of all
+        // sequences before the checkpoint sequence.
+        currentRowSequence=getSequenceForCheckpoint(checkpoint,worldId,out generated);
+        Debug.Log("Generated: "+generated+" "+Time.time);
+        initial=generated;
+        // initial excludes the rows carried over from before, but generated includes them.
+        generated+=prevRowsNumber;
+        rowSequences[currentRowSequence].init();
+        checkPointsNumber=calculateCheckpoints();
+
+    }
+
+    protected int getSequenceForCheckpoint(int num,int worldId,out int gen)
+    {
+        gen=0;
+        if(num==0)
+            return 0;
+        List<CellContentType> cellTypes=new List<CellContentType>();
+        int checkpoints=0;
+        if(worldId>0)
+        {
+            // Worlds above 0 skip one more checkpoint and start the count two rows lower.
+            num++;
+            gen-=2;
+        }
+        for(int i=0;i<rowSequences.Length;i++)
+        {
+            if(rowSequences[i] is SequentialRowSequence)
+            {
+                cellTypes.Clear();
+                cellTypes.AddRange(((SequentialRowSequence)rowSequences[i]).types);
+                if(cellTypes.Contains(CellContentType.CHECKPOINT))
+                {
+                    checkpoints++;
+                    if(checkpoints==num)
+                    {
+                        Debug.Log("Returninr i "+i+" "+gen);
+                        // For sizes 10, 5 (checkpoint), 8 and checkpoint 1, this returns 2 with
+                        // gen 10, since the checkpoint sequence's own rows are not added.
+                        return i+1;
+                    }
+                }
+            }
+            gen+=rowSequences[i].toGenerate;
+        }
+        // With no matching checkpoint, generation restarts at the first sequence with nothing
+        // counted.
+        gen=0;
+        return 0;
+    }
+
+
+    public int getCheckpointsNumber()
+    {
+        return checkPointsNumber;
+    }
+
+    protected int calculateCheckpoints()
+    {
+        // Only SequentialRowSequence children containing a CHECKPOINT type are counted.
+        SequentialRowSequence[] sss=GetComponentsInChildren<SequentialRowSequence>();
+        List<CellContentType> cellTypes=new List<CellContentType>();
+        int num=0;
+        for(int k=0;k<sss.Length;k++)
+        {
+            cellTypes.Clear();
+            cellTypes.AddRange(sss[k].types);
+            if(cellTypes.Contains(CellContentType.CHECKPOINT))
+            {
+                num++;
+            }
+        }
+        return num;
+    }
+
+    public List<TerrainRow> getNextRows(int desiredRows,bool onLeft,List<TerrainRow> prevRows)
+    {
+        return getNextRows(desiredRows,onLeft,prevRows,Vector3.zero);
+    }
+
+    public List<TerrainRow> getEmptyRows(int desiredRows,bool onLeft,List<TerrainRow> prevRows,Vector3 initialPos)
+    {
+        // Empty and top rows do not add to generated.
+        List<TerrainRow> rowsToReturn=emptyRowSequence.getNextRows(rowProducer,desiredRows,onLeft,initialPos,prevRows,generated);
+        postprocessRows(rowsToReturn,prevRows);
+        return rowsToReturn;
+    }
+
+    public List<TerrainRow> getTopRows(int desiredRows,bool onLeft,List<TerrainRow> prevRows,Vector3 initialPos)
+    {
+        List<TerrainRow> rowsToReturn=topRowSequence.getNextRows(rowProducer,desiredRows,onLeft,initialPos,prevRows,generated);
+        postprocessRows(rowsToReturn,prevRows);
+        return rowsToReturn;
+    }
+
+    public int skipRows(int num)
+    {
+        int skippedRows=0;
+        while(num>0 && currentRowSequence<rowSequences.Length)
+        {
+            skippedRows+=rowSequences[currentRowSequence].skipRows(num);
+            num-=skippedRows;
+            currentRowSequence++;
+        }
+        return skippedRows;
+    }
+
+    public List<TerrainRow> getNextRows(int desiredRows,bool onLeft,List<TerrainRow> prevRows,Vector3 initialPos)
+    {
+        // Only rows from the main sequences count toward totalToGenerate.
+        List<TerrainRow> rowsToReturn=rowSequences[currentRowSequence].getNextRows(rowProducer,desiredRows,onLeft,initialPos,prevRows,generated);
+        generated+=rowsToReturn.Count;
+        if(rowSequences[currentRowSequence].hasFinished())
+        {
+            currentRowSequence++;
+            // When the sequences run out, generation wraps to the first one, and each new sequence
+            // is initialised before use.
+            if(currentRowSequence>rowSequences.Length-1)
+                currentRowSequence=0;
+            rowSequences[currentRowSequence].init();
+        }
+        // Postprocessors run in array order, after the sequence has advanced.
+        postprocessRows(rowsToReturn,prevRows);
+        return rowsToReturn;
+    }
+
+    protected void postprocessRows(List<TerrainRow> newRows,List<TerrainRow> prevRows)
+    {
+        for(int i=0;i<rowPostprocessors.Length;i++)
+        {
+            rowPostprocessors[i].postprocess(newRows,prevRows);
+        }
+    }
+
+    public bool hasFinished()
+    {
+        return generated>=totalToGenerate;
+    }
+
+}
