@@ -40,7 +40,7 @@ public  class CellOutline : MonoBehaviour, Clearable
             for (int i = 0; i < count; i++)
             {
                 // find a random index 0..3
-                int ri = (int)(Random.value * 4);
+                int ri = (int)(Random.value * 4) % 4;
 
                 if (!outlineParts[ri].isCleared())
                 {

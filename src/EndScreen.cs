@@ -14,7 +14,7 @@ public class EndScreen : GameScreen
     public ChestScreen chestScreen;
 
     protected int prevChests;
-    public ScalingObject newSignScl;
+    public ScaledObject newSignScl;
     public IncomeSign newIncome;
     public UIPanel hintPanel;
     public UIPanel innerPanel;

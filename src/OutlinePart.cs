@@ -63,10 +63,9 @@ public class OutlinePart : MonoBehaviour, Clearable {
     }
 
 	protected Transform getRandomPart(List<Transform> arr) {
-		// Random.value may return 1.0, which would make the index equal to Count.
 		int ind = (int) (UnityEngine.Random.value * arr.Count);
 		if (arr.Count > 0) {
-			return arr [ind];
+			return arr [Mathf.Min(ind, arr.Count - 1)];
 		}
 		return null;
 	}

@@ -83,6 +83,7 @@ public class PlayerVals : MonoBehaviour
     /// </summary>
     public void loadPrefs()
     {
+        values = createValues();
 
         for (int i = 0; i < values.Length; i++)
         {
@@ -101,9 +102,7 @@ public class PlayerVals : MonoBehaviour
 
         charactersBatteries = (Dictionary<int, int>)values[12].getValue();
 
-        // Index 22 is used here even though TREASURE_TIMES is 23 in the enum, so saveTreasureTimes
-        // writes a different slot than the one read.
-        treasureTimes = (Dictionary<int, float>)values[22].getValue();
+        treasureTimes = (Dictionary<int, float>)values[23].getValue();
 
         chestsData = (List<int>)values[14].getValue();
 
@@ -127,6 +126,35 @@ public class PlayerVals : MonoBehaviour
         allTreasures = allTreasures || ((ObscuredInt)getValue(ValueType.ALL_TREASURES)) == 1 ? true : false;
 
         shownUpgradeInf = ((ObscuredInt)getValue(ValueType.SHOWN_UPGRADE_INFO)) == 1;
+    }
+
+    /// <summary>
+    /// One store per ValueType, in enum order, keyed by the member name.
+    /// </summary>
+    protected StoredValue[] createValues()
+    {
+        StoredValue[] vals = new StoredValue[Enum.GetValues(typeof(ValueType)).Length];
+
+        for (int i = 0; i < vals.Length; i++)
+        {
+            switch ((ValueType)i)
+            {
+                case ValueType.CHECKPOINT: vals[i] = new StoredLevelData(); break;
+                case ValueType.AXE_ID:
+                case ValueType.TREASURES:
+                case ValueType.CHARACTERS_BATTERIES: vals[i] = new StoredIntDictionary(); break;
+                case ValueType.SELECTED_SPECIALS:
+                case ValueType.UNLOCKED_PLAYERS:
+                case ValueType.CHESTS: vals[i] = new StoredIntList(); break;
+                case ValueType.QUIT_TIME: vals[i] = new StoredLong(); break;
+                case ValueType.TREASURE_TIMES: vals[i] = new StoredFloatDictionary(); break;
+                default: vals[i] = new StoredInt(); break;
+            }
+
+            vals[i].storeKey = ((ValueType)i).ToString();
+        }
+
+        return vals;
     }
 
     public bool shownUpgradeInfo()

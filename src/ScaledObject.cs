@@ -68,6 +68,11 @@ public class ScaledObject : MonoBehaviour {
         }
     }
 	
+    public void setScaling(bool s)
+    {
+        scaling = s;
+    }
+
 	// Update is called once per frame
 	void Update () {
         handleScaling();

@@ -268,3 +268,149 @@ public class StoredInt : StoredValue
         save();
     }
 }
+
+
+/// <summary>
+/// Stored as values joined by "|", e.g. [3, 7] becomes "3|7".
+/// </summary>
+public class StoredIntList : StoredValue
+{
+    protected List<int> data;
+
+    protected string sep = "|";
+
+    public override void load(object val = null)
+    {
+        string val2 = ObscuredPrefs.GetString(storeKey);
+
+        data = new List<int>();
+
+        if (val2 != null && val2 != string.Empty)
+        {
+            string[] arr = val2.Split(sep.ToCharArray());
+
+            for (int i = 0; i < arr.Length; i++)
+            {
+                data.Add(int.Parse(arr[i]));
+            }
+        }
+    }
+
+    public override object getValue()
+    {
+        return data;
+    }
+
+    public override void setValue(object obj)
+    {
+        data = (List<int>)obj;
+
+        save();
+    }
+
+    public override void save()
+    {
+        ObscuredPrefs.SetString(storeKey, string.Join(sep, data));
+
+        ObscuredPrefs.Save();
+    }
+}
+
+
+/// <summary>
+/// Each level with its consumed checkpoints, "level:cp,cp" joined by "|", e.g. "0:0,1|1:0".
+/// </summary>
+public class StoredLevelData : StoredValue
+{
+    protected Dictionary<int, LevelData> data;
+
+    protected string sep = "|";
+    protected string sep2 = ":";
+    protected string sep3 = ",";
+
+    public override void load(object val = null)
+    {
+        string val2 = ObscuredPrefs.GetString(storeKey);
+
+        data = new Dictionary<int, LevelData>();
+
+        if (val2 != null && val2 != string.Empty)
+        {
+            string[] arr = val2.Split(sep.ToCharArray());
+
+            for (int i = 0; i < arr.Length; i++)
+            {
+                string[] arr2 = arr[i].Split(sep2.ToCharArray());
+
+                LevelData lev = new LevelData(int.Parse(arr2[0]));
+
+                string[] arr3 = arr2[1].Split(sep3.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+
+                for (int j = 0; j < arr3.Length; j++)
+                {
+                    lev.addUnlockedCheckpoint(int.Parse(arr3[j]));
+                }
+
+                data.Add(lev.level, lev);
+            }
+        }
+    }
+
+    public override object getValue()
+    {
+        return data;
+    }
+
+    public override void setValue(object obj)
+    {
+        data = (Dictionary<int, LevelData>)obj;
+
+        save();
+    }
+
+    public override void save()
+    {
+        List<string> parts = new List<string>();
+
+        foreach (KeyValuePair<int, LevelData> e in data)
+        {
+            parts.Add(e.Key + sep2 + string.Join(sep3, e.Value.consumedCheckpoints));
+        }
+
+        ObscuredPrefs.SetString(storeKey, string.Join(sep, parts));
+
+        ObscuredPrefs.Save();
+    }
+}
+
+
+/// <summary>
+/// A long kept as its decimal string; getValue gives a boxed ObscuredLong, setValue takes a boxed long.
+/// </summary>
+public class StoredLong : StoredValue
+{
+    protected ObscuredLong value;
+
+    public override void save()
+    {
+        ObscuredPrefs.SetString(storeKey, ((long)value).ToString());
+    }
+
+    public override void load(object val = null)
+    {
+        long l;
+        long.TryParse(ObscuredPrefs.GetString(storeKey), out l);
+        value = l;
+    }
+
+    public override object getValue()
+    {
+        return value;
+    }
+
+    public override void setValue(object obj)
+    {
+        value = (long)obj;
+        save();
+    }
+}

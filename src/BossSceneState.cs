@@ -1,0 +1,6 @@
+public enum BossSceneState
+{
+	INITED,
+	STARTED,
+	ENDED
+}

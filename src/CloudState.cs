@@ -1,0 +1,6 @@
+// Indexes AnimatedCloud.anims.
+public enum CloudState
+{
+	IN,
+	OUT
+}

@@ -1,0 +1,3 @@
+public interface Consumable {
+	void consume(Player pl, Environment env, CellDirection dir);
+}

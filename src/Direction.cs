@@ -1,0 +1,7 @@
+public enum Direction
+{
+	LEFT,
+	RIGHT,
+	UP,
+	DOWN
+}

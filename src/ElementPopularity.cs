@@ -1,0 +1,6 @@
+// Indexes ShopElement.backs; the default 0 is a plain character, not the pack.
+public enum ElementPopularity
+{
+	NORMAL,
+	PACK
+}

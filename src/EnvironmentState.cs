@@ -1,0 +1,11 @@
+public enum EnvironmentState
+{
+	BOSS_SCENE,
+	CUT_SCENE,
+	WAIT_FOR_TAP,
+	BOSS_DEAD,
+	BOSS_WAIT_FOR_TAP,
+	DEAD,
+	PLAYING,
+	BOSS_ESCAPE
+}

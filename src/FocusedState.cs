@@ -1,0 +1,5 @@
+public enum FocusedState
+{
+	BringingIn,
+	BringingOut
+}

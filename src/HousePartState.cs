@@ -1,0 +1,6 @@
+// Indexes HousePart.anims.
+public enum HousePartState
+{
+	OPEN,
+	IDLE
+}

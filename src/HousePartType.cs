@@ -1,0 +1,5 @@
+// Indexes House.parts.
+public enum HousePartType
+{
+	MAIN
+}

@@ -1,0 +1,11 @@
+public enum MultiSwipeState
+{
+	NONE,
+	LEFT,
+	RIGHT,
+	UP,
+	DOWN,
+	PRESSED,
+	SWIPPED_UP,
+	SWIPPED_DOWN
+}

@@ -1,0 +1,6 @@
+// Follows Player.outfitsSkins: normall, krolik.
+public enum Outfits
+{
+	NORMAL,
+	RABBIT
+}

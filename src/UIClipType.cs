@@ -1,0 +1,17 @@
+// Indexes the clips of the UI_EFFECT sound bank.
+public enum UIClipType
+{
+	FANFARE,
+	NEW_WORLD,
+	LIST_ELEMENT,
+	CLICK,
+	BACK,
+	WARNING,
+	ENERGY_COLLECT,
+	COINS_BAG,
+	LOCKED,
+	KISS,
+	TREASURE,
+	BATTERY_UPGRADE,
+	HELP
+}

@@ -1,0 +1,49 @@
+// Stands in for the Unity engine's Screen and orthographic Camera conversions.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get; internal set; } = 720;
+		public static int height { get; internal set; } = 1280;
+	}
+
+	public class Camera : Behaviour
+	{
+		[SerializeField] float m_orthographicSize = 5f;
+		public bool orthographic = true;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float depth;
+		public int cullingMask = -1;
+		public Color backgroundColor;
+
+		public float orthographicSize { get => m_orthographicSize; set => m_orthographicSize = value; }
+		public float aspect => Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
+		public int pixelWidth => Screen.width;
+		public int pixelHeight => Screen.height;
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (Component c in Scene.physics)
+					if (c is Camera cam && !cam.m_destroyed && cam.isActiveAndEnabled)
+						if (cam.CompareTag("MainCamera")) return cam;
+				return null;
+			}
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			return new Vector3((l.x / (orthographicSize * aspect) + 1f) * 0.5f * Screen.width, (l.y / orthographicSize + 1f) * 0.5f * Screen.height, l.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 s)
+		{
+			var l = new Vector3((s.x / Screen.width * 2f - 1f) * orthographicSize * aspect, (s.y / Screen.height * 2f - 1f) * orthographicSize, s.z);
+			return transform.position + transform.rotation * l;
+		}
+		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
+		public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.rotation * Vector3.forward);
+	}
+}
