@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public float orthographicSize { get => m_orthographicSize; set => m_orthographicSize = value; }
 		public float aspect => Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
 
 		public static Camera main
 		{

@@ -76,7 +76,7 @@ namespace UnityEngine
 		internal static readonly List<Component> physics = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-		internal static readonly List<(Object obj, float at, int frame)> pendingDestroys = new List<(Object, float, int)>();
+		internal static readonly List<(Object obj, float at)> pendingDestroys = new List<(Object, float)>();
 
 		internal static void clear()
 		{

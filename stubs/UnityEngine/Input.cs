@@ -41,8 +41,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) => cur.keys.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => cur.keys.Contains(k) && !prev.keys.Contains(k);
 		public static bool GetKeyUp(KeyCode k) => !cur.keys.Contains(k) && prev.keys.Contains(k);
-		public static bool anyKey => cur.keys.Count > 0 || Array.IndexOf(cur.mouseButtons, true) >= 0;
-		public static bool anyKeyDown { get { foreach (KeyCode k in cur.keys) if (!prev.keys.Contains(k)) return true; return false; } }
 
 		static bool mb(Device d, int b) => b >= 0 && b < d.mouseButtons.Length && d.mouseButtons[b];
 		public static bool GetMouseButton(int b) => mb(cur, b);

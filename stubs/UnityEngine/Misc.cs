@@ -89,6 +89,5 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 	}
 }

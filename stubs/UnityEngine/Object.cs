@@ -44,7 +44,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (isNull(obj)) return;
-			Scene.pendingDestroys.Add((obj, Time.time + t, Time.frameCount));
+			Scene.pendingDestroys.Add((obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj) => Scene.destroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj) { }

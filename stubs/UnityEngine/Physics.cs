@@ -80,7 +80,6 @@ namespace UnityEngine
 	{
 		[SerializeField] RigidbodyType2D m_BodyType;
 		public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-		public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float gravityScale = 1f;

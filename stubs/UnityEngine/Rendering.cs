@@ -75,7 +75,7 @@ namespace UnityEngine
 			if (!owned[i] && m_Materials[i] != null) m_Materials[i] = m_Materials[i].instance();
 			owned[i] = true;
 		}
-		// material/materials give this renderer's own instances (cloned on first access); sharedMaterial(s) do not
+		// material/materials give this renderer's own instances, cloned from the assigned ones on first access
 		public Material material
 		{
 			get { if (m_Materials.Length == 0) return null; own(0); return m_Materials[0]; }
@@ -86,8 +86,6 @@ namespace UnityEngine
 			get { for (int i = 0; i < m_Materials.Length; i++) own(i); return (Material[])m_Materials.Clone(); }
 			set { m_Materials = (Material[])value.Clone(); owned = new bool[m_Materials.Length]; }
 		}
-		public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => material = value; }
-		public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set { m_Materials = (Material[])value.Clone(); owned = new bool[m_Materials.Length]; } }
 	}
 
 	public class MeshRenderer : Renderer { }
