@@ -136,11 +136,8 @@ public class GameSession {
 			if (t.GetChild(i).gameObject.activeSelf) Collect(t.GetChild(i), all);
 	}
 
-	// TODO: the engine stand-in has no public list of scene roots yet; read its scene list until it does.
 	static IEnumerable<GameObject> Roots() {
-		var f = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("objects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-		foreach (GameObject g in ((List<GameObject>)f.GetValue(null)).ToArray())
-			if (g != null && g.transform.parent == null) yield return g;
+		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects();
 	}
 
 	/// <summary>Quits as the app does: OnApplicationQuit, then the prefs are saved. Runs once.</summary>
