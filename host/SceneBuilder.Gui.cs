@@ -140,6 +140,7 @@ public static partial class SceneBuilder
 			mc.buttons[i].product = (ProductsConsumable)i;
 			mc.buttons[i].price = Lbl(b.transform, "price" + products[i]);
 		}
+		Btn(P(mc), "watchVideoForMoney", ge);
 		mc.backButton = Btn(P(mc), "backFromMoreCoins", ge).GetComponent<FocusedButton>();
 		Focus(mc);
 
@@ -184,9 +185,7 @@ public static partial class SceneBuilder
 		g.screens[(int)GUIScreen.END_GAME] = g.endScreen;
 		g.screens[(int)GUIScreen.SHOP] = g.shop;
 		g.screens[(int)GUIScreen.MAP] = g.mapScreen;
-		// The treasure book goes to any GUIController field of its type (issue 11 adds one).
-		foreach (FieldInfo f in typeof(GUIController).GetFields())
-			if (f.FieldType == typeof(TreasuresScreen)) f.SetValue(g, BuildBook(gt));
+		g.screens[(int)GUIScreen.TREASURES] = g.treasuresScreen = BuildBook(gt);
 		FillAll(root);
 		return g;
 	}
@@ -321,7 +320,7 @@ public static partial class SceneBuilder
 		ms.map.friendScorePrefab = friendScorePrefab;
 		DragSurface(Go("MapDrag", p, 0, 0, 1));
 		// world, checkpoint, start score, treasure found around it
-		int[,] locs = { { 0, 0, 0, 0 }, { 0, 1, 14, 1 }, { 0, 2, 30, 2 }, { 1, 0, 31, 3 }, { 1, 1, 40, 4 } };
+		int[,] locs = { { 0, 0, 0, 0 }, { 0, 1, 14, 1 }, { 1, 0, 31, 2 }, { 1, 1, 40, 2 } };
 		ms.map.locations = new Location[locs.GetLength(0)];
 		for (int i = 0; i < ms.map.locations.Length; i++)
 		{

@@ -10,14 +10,14 @@ using T = CellContentType;
 /// prefabs. Cells are 1 unit wide; a row has 21 cells; rows are half a cell apart.
 ///
 /// Level data (row by row; full rows unless noted):
-///   World 0 (score 0-30): GROUND GOLD GROUND ENERGY GROUND SPIDER_NET GROUND GOLD GROUND ENERGY
+///   World 0 (rows 0-35): GROUND GOLD GROUND ENERGY GROUND SPIDER_NET GROUND GOLD GROUND ENERGY
 ///     GROUND GROUND | TREASURE 0 under the miner | GROUND CHECKPOINT (checkpoint 1) | DEATH and
 ///     GROUND alternating | GROUND GROUND | STONE and GROUND alternating | GROUND GROUND GROUND
-///     ENERGY | TREASURE 1 | cave rows (ground, an empty cave with an ENEMY) x6 | GROUND CHECKPOINT
-///     (checkpoint 2)
-///   World 1 (score 31-): GROUND CHECKPOINT (entry, checkpoint 0) | GROUND GOLD GROUND ENERGY
+///     ENERGY | TREASURE 1 | cave rows x6 (two caves a third of the row from either end, an ENEMY
+///     patrolling each) | GROUND CHECKPOINT (checkpoint 2) | GROUND GROUND ENERGY GROUND
+///   World 1 (rows 36-75): GROUND CHECKPOINT (entry, checkpoint 0) | GROUND GOLD GROUND ENERGY
 ///     TREASURE 2 GROUND | GROUND CHECKPOINT (checkpoint 1) | GROUND GROUND BOSS_EMPTY EMPTY EMPTY
-///     EMPTY BOSS_TOP (GROUND DYNAMITE) x8 GROUND GROUND | GROUND CHECKPOINT (checkpoint 2)
+///     EMPTY BOSS_TOP (GROUND DYNAMITE) x8 GROUND GROUND | GROUND CHECKPOINT (checkpoint 2) | GROUND x3
 ///   Menu world: GROUND rows beside the start.
 /// </summary>
 public static partial class SceneBuilder
@@ -33,6 +33,7 @@ public static partial class SceneBuilder
 
 	static void BuildPrefabs()
 	{
+		enemyPrefab = null;
 		miniatures = new GameObject[15];
 		for (int i = 0; i < 15; i++) miniatures[i] = Prefab("Miniature" + i);
 		touristPrefab = Pf<Tourist>("Tourist").gameObject;
@@ -198,6 +199,7 @@ public static partial class SceneBuilder
 		GoldItem gold = Item<GoldItem>("Gold");
 		contents[T.GOLD] = Content(T.GOLD, 1, Vis<ItemedBackedCell>("VisGold", gold.transform), typeof(GoldConsumer));
 		contents[T.ENERGY] = Content(T.ENERGY, 1, Vis<ItemedBackedCell>("VisBattery", Item<InnerItem>("Battery").transform), typeof(EnergyConsumer));
+		((EnergyConsumer)contents[T.ENERGY].functional).energyValue = 3;
 		// A web takes two digs, or one with the spider pickaxe (which also passes it freely).
 		CellContent net = contents[T.SPIDER_NET] = Content(T.SPIDER_NET, 2, null, typeof(SpiderNetConsumer));
 		ChangingVisualizerManager cv = (ChangingVisualizerManager)net.vizualizer;
@@ -220,7 +222,7 @@ public static partial class SceneBuilder
 		cpi.lightOn = Go("LightOn", cpi.transform);
 		cpi.rowLabel = Lbl(cpi.transform, "checkpointRow");
 		contents[T.CHECKPOINT] = Content(T.CHECKPOINT, 1, Vis<CheckpointVisualCell>("VisCheckpoint", cpi.transform), typeof(CheckpointConsumer));
-		contents[T.BOSS_EMPTY] = Content(T.BOSS_EMPTY, 0, Vis<VisualCell>("VisBossEmpty", null), typeof(BossEmptyConsumer));
+		contents[T.BOSS_EMPTY] = Content(T.BOSS_EMPTY, 1, Vis<VisualCell>("VisBossEmpty", null), typeof(BossEmptyConsumer));
 		contents[T.BOSS_TOP] = Content(T.BOSS_TOP, 0, Vis<VisualCell>("VisBossTop", null), typeof(BossTopConsumer));
 		treasureContents = new CellContent[14];
 		Transform tresVis = Vis<ItemedBackedCell>("VisTreasure", Item<InnerItem>("Treasure").transform);
@@ -302,7 +304,7 @@ public static partial class SceneBuilder
 		World w0 = World(e, 0, 0);
 		Generator(w0, Seq(T.GROUND, T.GOLD, T.GROUND, T.ENERGY, T.GROUND, T.SPIDER_NET, T.GROUND, T.GOLD, T.GROUND, T.ENERGY, T.GROUND, T.GROUND),
 			Tres(0), Seq(T.GROUND, T.CHECKPOINT), Alt(T.DEATH), Seq(T.GROUND, T.GROUND), Alt(T.STONE), Seq(T.GROUND, T.GROUND, T.GROUND, T.ENERGY),
-			Tres(1), Cave(6), Seq(T.GROUND, T.CHECKPOINT));
+			Tres(1), Cave(6), Seq(T.GROUND, T.CHECKPOINT), Seq(T.GROUND, T.GROUND, T.ENERGY, T.GROUND));
 		World w1 = World(e, 1, w0.terrainGenerator.totalToGenerate);
 		Generator(w1, Seq(T.GROUND, T.CHECKPOINT), Seq(T.GROUND, T.GOLD, T.GROUND, T.ENERGY), Tres(2), Seq(T.GROUND), Seq(T.GROUND, T.CHECKPOINT),
 			Seq(T.GROUND, T.GROUND, T.BOSS_EMPTY, T.EMPTY, T.EMPTY, T.EMPTY, T.BOSS_TOP, T.GROUND, T.DYNAMITE, T.GROUND, T.DYNAMITE, T.GROUND, T.DYNAMITE,
@@ -378,15 +380,19 @@ public static partial class SceneBuilder
 			s.toGenerate = rows;
 			s.killingTypes = new T[0];
 			Add<CellProbability>("PGround", s.transform).cellType = T.GROUND;
-			CaveData d = Add<CaveData>("CaveData", s.transform);
-			d.maxStartDiffX = 1;
-			d.maxStartDiffY = 1;
-			CaveDescriptor cd = Add<CaveDescriptor>("CaveShape", d.transform);
-			cd.minWidth = 2;
-			cd.maxWidth = 3;
-			cd.repeat = 3;
-			d.descriptors = new[] { cd };
-			s.caveData = new[] { d };
+			// Two caves, a third of the row from either end, each with an enemy: off the straight way down.
+			s.caveData = new CaveData[2];
+			for (int i = 0; i < 2; i++)
+			{
+				CaveData d = s.caveData[i] = Add<CaveData>("CaveData" + i, s.transform);
+				d.maxStartDiffX = 1;
+				d.maxStartDiffY = 1;
+				CaveDescriptor cd = Add<CaveDescriptor>("CaveShape", d.transform);
+				cd.minWidth = 2;
+				cd.maxWidth = 3;
+				cd.repeat = 3;
+				d.descriptors = new[] { cd };
+			}
 			return s;
 		};
 	}
@@ -418,7 +424,9 @@ public static partial class SceneBuilder
 		foreach (RowSequence s in g.rowSequences) g.totalToGenerate += s.toGenerate;
 		g.emptyRowSequence = Seq(T.EMPTY)(g, cp);
 		g.topRowSequence = Seq(T.GROUND)(g, cp);
-		g.rowPostprocessors = new RowPostprocessor[0];
+		CaveEnemyPostprocessor ep = Add<CaveEnemyPostprocessor>("Enemies", g.transform);
+		ep.enemyFactory = (EnemyContentFactory)Array.Find(cp.contents, f => f is EnemyContentFactory);
+		g.rowPostprocessors = new RowPostprocessor[] { ep };
 	}
 
 	static CaveEnemy enemyPrefab;
@@ -483,7 +491,7 @@ public static partial class SceneBuilder
 		fb.fallingBoss.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 		BoxCollider2D fc = fb.fallingBoss.gameObject.AddComponent<BoxCollider2D>();
 		fc.isTrigger = true;
-		fb.points = new[] { Go("P0", fb.transform, 0, 6).transform, Go("P1", fb.transform, 1, 4).transform, Go("P2", fb.transform, 0.5f, 1).transform, Go("P3", fb.transform, 0, 0.2f).transform };
+		fb.points = new[] { Go("P0", fb.transform, 0, 6).transform, Go("P1", fb.transform, 1, 4).transform, Go("P2", fb.transform, 0.5f, 0.2f).transform, Go("P3", fb.transform, 0.5f, -1).transform };
 		fb.ground = Go("Ground", fb.transform, 0, -0.5f).transform;
 		fb.ground.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(8, 1);
 		Chest chest = Pf<Chest>("FinalChest");
@@ -530,7 +538,8 @@ public static partial class SceneBuilder
 		{
 			TalkCloud c = Talk(P(t), name + i, false, lines[i]);
 			c.leftSide = i % 2 == 0;
-			c.showTimeout = 0.5f;
+			c.showTimeout = i == 0 ? 0.3f : 2f;
+			c.sequences[0].showTimeout = 0.3f;
 			hidden.Remove(c.panels[0]);
 			c.panels[0].gameObject.SetActive(false);
 			t.clouds.Add(c);

@@ -124,7 +124,7 @@ public static partial class SceneBuilder
 		cam.cameraPositions = new[] { Go("INITIAL", positions.transform, 0, 3, -10).transform, Go("PLAYING", positions.transform, 0, -1.5f, -10).transform };
 		cam.topLeft = Go("TopLeft", rig.transform, 0, 0, 10).transform;
 		cam.bottomRight = Go("BottomRight", rig.transform, 0, 0, 10).transform;
-		cam.deltas = new[] { Vector3.zero, new Vector3(0, -2, 0), new Vector3(0, 1, 0) };
+		cam.deltas = new[] { Vector3.zero, new Vector3(0, 1.5f, 0), new Vector3(0, 1, 0) };
 		rig.SetActive(true);
 	}
 
@@ -133,7 +133,8 @@ public static partial class SceneBuilder
 	static void BuildPark()
 	{
 		GameObject root = Root("Park");
-		park = root.AddComponent<Park>();
+		// On a child woken after the buildings: Park.Awake hides them, and their Awake must run first.
+		park = Add<Park>("ParkLogic", root.transform);
 		park.house = Add<House>("House", root.transform, 0, 1.5f);
 		park.house.parts = Array.ConvertAll(new[] { HouseFeature.NONE, HouseFeature.FEATURE_1 }, f => {
 			HousePart hp = Add<HousePart>("HousePart" + (int)f, park.house.transform);
@@ -151,7 +152,7 @@ public static partial class SceneBuilder
 			b.treasureId = i;
 			b.treasureName = park.treasuresNames[i] = "TREASURE " + i;
 			b.treasureLocalizedName = L("TREASURE " + i, "SKARB " + i, "SCHATZ " + i);
-			b.incomeTime = 0.5f;
+			b.incomeTime = 1;
 			b.levelObjects = new GameObject[3];
 			for (int l = 0; l < 3; l++)
 			{
@@ -170,7 +171,9 @@ public static partial class SceneBuilder
 		park.rightEnd = Go("RightEnd", root.transform, 25, 1).transform;
 		park.buildCont = root.transform;
 		park.touristPrefab = touristPrefab;
+		park.gameObject.SetActive(false);
 		root.SetActive(true);
+		park.gameObject.SetActive(true);
 	}
 
 	static UnlockedItem Item(string name, int id, UpgradeItemType type, int level, string desc, params int[] prices)

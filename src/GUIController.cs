@@ -23,6 +23,7 @@ public class GUIController : MonoBehaviour {
 	public ShopScreen shop;
 	public TreasureInfoScreen treasureInfo;
 	public HowToPlayScreen howToPlay;
+	public TreasuresScreen treasuresScreen;
 	public GameScreen[] screens;
 
 	protected GUIScreen currentScreenType;
@@ -69,6 +70,7 @@ public class GUIController : MonoBehaviour {
 		mapScreen.init();
 		shop.init( PlayerVals.instance.getSelectedCharacterId(), GameEngine.instance.playerPrefabs );
 		startScreen.updateForTreasure( null );	
+		treasuresScreen.init( GameEngine.instance.park.buildings );
 
 		setPlatformElements();
 	}

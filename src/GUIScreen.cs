@@ -10,5 +10,6 @@ public enum GUIScreen
 	IN_HOUSE,
 	START,
 	OUTRO,
-	IN_GAME
+	IN_GAME,
+	TREASURES
 }

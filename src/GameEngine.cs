@@ -262,7 +262,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		if (this.playerVals.getTotalCoins() >= it.getBuyPrice())
 		{
 			this.playerVals.decreaseCoins(it.getBuyPrice());
-			this.updateCurrentGold(this.playerVals.getTotalCoins());
+			this.updateTotalGold(this.playerVals.getTotalCoins(), false);
 			this.upgradesManager.handleBuy(it);
 			return true;
 		}
@@ -1134,6 +1134,8 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 	public void applyFinalReward(Transform tr)
 	{
+		this.showFlyCoins(10, tr);
+		this.StartCoroutine(this.scheduledIncreasePrize(1f, 500));
 	}
 
 	private IEnumerator scheduledIncreasePrize(float t, int val)
@@ -1272,6 +1274,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 	public void openBook()
 	{
+		this.guiController.showScreen(GUIScreen.TREASURES);
 	}
 
 	public void showGold(Vector3 pos, int val)
@@ -2196,8 +2199,8 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		this.StartCoroutine(this.resumeGameAfterBossDied(0.3f));
 		SoundEngine.getInstance().playEffectClip(GameplayEffect.APPLAUSE);
 		SoundEngine.getInstance().playEnvironmentEffect(EnvironmentEffect.CHECKPOINT);
-		this.guiController.showWarning(WarningType.BOSS_DEFEATED, 2f, false);
 		this.guiController.hideCurrentScreen();
+		this.guiController.showWarning(WarningType.BOSS_DEFEATED, 2f, false);
 		SoundEngine.getInstance().stopMusic();
 	}
 

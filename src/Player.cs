@@ -99,6 +99,8 @@ public class Player:CelledMovable
     protected void initSpecialsList()
     {
         specialTypes=new List<UpgradeItemType>();
+        foreach(UnlockedItem it in its)
+            specialTypes.Add(it.upgradeItemType);
     }
 
     public bool hasPickAxe()

@@ -754,12 +754,9 @@ public class PlayerVals : MonoBehaviour
         return values[(int)t].storeKey;
     }
 
-    /// <summary>
-    /// Always reports sound as on regardless of the stored SOUND_OFF flag.
-    /// </summary>
     public bool getSound()
     {
-        return true;
+        return playingSound;
     }
 
     public bool getMusic()

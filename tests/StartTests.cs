@@ -15,12 +15,13 @@ public class StartTests {
 			PlayerVals.instance.increaseTotalDigs(30);
 			PlayerVals.instance.increaseTotalCoins(1234);
 			first.Quit();
+			Assert.NotEqual("", first.Prefs);
 		}
 		using (TestGame g = new TestGame(prefs)) {
 			g.Run("wait 1");
 			string look = g.Look();
 			Assert.StartsWith("screen: START\n", look);
-			Assert.Contains(": 1234\n", look);
+			Assert.Contains("\ntotalCoins: 1234\n", look);
 		}
 	}
 }

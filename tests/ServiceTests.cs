@@ -1,0 +1,159 @@
+using System;
+using System.Linq;
+using Xunit;
+
+public class ServiceTests {
+	/// <summary>A returning player's prefs, saved by a first session through the game's own PlayerVals.</summary>
+	static string Saved(int digs, int coins = 0, Action<PlayerVals> more = null) {
+		string prefs = TestGame.NewPrefsFile();
+		using (TestGame first = new TestGame(prefs)) {
+			PlayerVals.instance.increaseTotalDigs(digs);
+			PlayerVals.instance.increaseTotalCoins(coins);
+			if (more != null) more(PlayerVals.instance);
+			first.Quit();
+		}
+		return prefs;
+	}
+
+	/// <summary>Starts a run and digs R/L taps 0.6 s apart (the first tap starts the run).</summary>
+	static string[] Dig(string moves) {
+		return new[] { "press startGame", "wait 1", "tap 100 600", "wait 1" }
+			.Concat(moves.SelectMany(c => new[] { c == 'L' ? "tap 100 600" : "tap 600 600", "wait 0.6" })).ToArray();
+	}
+
+	// Takes treasure 0 and dies on the lava row (15) without a mask.
+	const string toLava = "RLRLRLRLRLRLRLLLLL";
+
+	[Fact]
+	public void HouseToolsBoughtAndSelectedWorkInTheNextRun() {
+		string prefs = Saved(100, 130);
+		using (TestGame g = new TestGame(prefs)) {
+			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press buyLastItem", "press maskLava");
+			Assert.Contains("itemPrice: BUY 90\nitemDescription: LAVA MASK\n", g.Look());
+			g.Run("press buyLastItem");
+			string look = g.Look();
+			Assert.Contains("totalCoins: 0\n", look);
+			Assert.Contains("itemSelected: SELECTED\n", look);
+			Assert.Contains("SELECTED_SPECIALS\t0|2\n", g.Prefs);
+			g.Quit();
+		}
+		using (TestGame g = new TestGame(prefs)) {
+			string o = g.Run(Dig("RLRLRLRLRLRLRLRL"));
+			Assert.DoesNotContain("Imprisoned!", o);
+			Assert.Contains("Removing cell helmet", o);
+			Assert.DoesNotContain("DEATH:", o);
+		}
+	}
+
+	[Fact]
+	public void OptionsSoundMusicAndLanguageStaySetAfterRestart() {
+		string prefs = TestGame.NewPrefsFile();
+		using (TestGame g = new TestGame(prefs)) {
+			g.Run("wait 1", "press skipIntro", "wait 1", "press showSettings", "press switchSfxOff", "press switchMusicOff", "press nextLanguage", "wait 0.1");
+			Assert.Contains("optionsTitle: OPCJE\nlanguage: POLSKI\n", g.Look());
+			g.Run("press prevLanguage", "wait 0.1");
+			Assert.Contains("optionsTitle: OPTIONS\n", g.Look());
+			Assert.Contains("Restore purchases: True\n", g.Run("press nextLanguage", "press restorePurchases", "press backFromOptions"));
+			Assert.DoesNotContain("optionsTitle", g.Look());
+			Assert.Contains("totalCoins: 0\n", g.Look());
+			g.Quit();
+		}
+		Assert.Contains("SOUND_OFF\t1\n", System.IO.File.ReadAllText(prefs));
+		using (TestGame g = new TestGame(prefs)) {
+			Assert.Contains("story: DAWNO TEMU", g.Run("wait 1", "look"));
+			Assert.False(SoundEngine.getInstance().getSound());
+			string o = g.Run("press skipIntro", "wait 1", "press showSettings", "press switchSfxOff", "press switchMusicOff", "press switchSfxOn", "press switchMusicOn");
+			Assert.Contains("no active button switchSfxOff\n", o);
+			Assert.Contains("no active button switchMusicOff\n", o);
+			Assert.True(SoundEngine.getInstance().getSound());
+			g.Quit();
+			Assert.Contains("MUSIC_OFF\t0\n", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void CoinPacksShowPricesAndEndUnpaid() {
+		using (TestGame g = new TestGame(Saved(10))) {
+			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions");
+			Assert.Contains("priceCOINS_SMALL: $0.99\n", g.Look());
+			Assert.Contains("purchase of coins_big not paid", g.Run("press buyCOINS_BIG", "wait 1"));
+			Assert.Contains("totalCoins: 0\n", g.Look());
+			g.Quit();
+			Assert.Contains("MONEY\t0\n", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void BuyAllCharactersEndsUnpaid() {
+		using (TestGame g = new TestGame(Saved(10))) {
+			g.Run("wait 1", "press openShop", "wait 1");
+			for (int i = 0; i < 5; i++) g.Run("press scrollRight", "wait 0.7");
+			Assert.Contains("packPrice: $0.99\n", g.Look());
+			Assert.Contains("purchase of all_characters not paid", g.Run("press buyAllCharacters", "wait 1"));
+			Assert.Contains("packPrice: $0.99\n", g.Look());
+			g.Quit();
+			Assert.DoesNotContain("ALL_CHARACTERS", g.Prefs);
+			Assert.DoesNotContain("UNLOCKED_PLAYERS", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void RewardedVideoAddsFiftyCoins() {
+		using (TestGame g = new TestGame(Saved(10))) {
+			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions", "press watchVideoForMoney", "press watchVideoForMoney", "press backFromMoreCoins");
+			Assert.Contains("totalCoins: 100\n", g.Look());
+			g.Quit();
+			Assert.Contains("MONEY\t100\n", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void RunEndShowsAnInterstitialSubmitsScoresAndRemoveAdsEndsUnpaid() {
+		using (TestGame g = new TestGame(Saved(10))) {
+			string o = g.Run("wait 1", "press openLeaderboards", "press openAchievements");
+			Assert.Contains("Social: leaderboard UI\nSocial: achievements UI\n", o);
+			Assert.DoesNotContain("to score", g.Run(Dig(toLava)));
+			o = g.Run("wait 2", "press hideContinue", "wait 1");
+			Assert.Contains("Ads: interstitial shown\n", o);
+			Assert.Contains("Score 15 to score: True\n", o);
+			Assert.Contains(" to total: True\n", o);
+			Assert.Contains("Score 1 to level: True\n", o);
+			Assert.Contains("purchase of remove_ads not paid", g.Run("press removeAds"));
+			Assert.DoesNotContain("no active button", g.Run("press removeAds"));
+			o = g.Run("press openChest", "wait 1");
+			Assert.Contains("Score 1 to treasures: True\nAchievement treasure_1: True\n", o);
+			g.Quit();
+			Assert.DoesNotContain("ADS_REMOVED", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void RatePromptComesOnceAllIncomeIsCollected() {
+		string prefs = Saved(100, 0, v => { v.getTreasuresData()[0] = 1; v.getTreasuresData()[1] = 1; v.saveTreasures(); });
+		using (TestGame g = new TestGame(prefs)) {
+			string o = g.Run("wait 1", "press showFirstIncome", "wait 1", "press getCoinFromTreasure", "wait 1");
+			Assert.DoesNotContain("rate this app", o);
+			o = g.Run("press showFirstIncome", "wait 1", "press getCoinFromTreasure", "wait 1");
+			Assert.Contains("NativePopup: rate this app\n", o);
+		}
+	}
+
+	[Fact]
+	public void PauseResumeAndQuitARun() {
+		using (TestGame g = new TestGame(Saved(10))) {
+			g.Run("press startGame", "wait 1", "tap 100 600", "wait 1", "tap 600 600", "wait 0.6", "press handlePause", "wait 2");
+			string look = g.Look();
+			Assert.StartsWith("screen: IN_GAME\n", look);
+			Assert.Contains("pauseTitle: PAUSE\n", look);
+			Assert.Equal(0f, UnityEngine.Time.timeScale);
+			g.Run("press resume", "wait 0.5");
+			Assert.DoesNotContain("pauseTitle", g.Look());
+			Assert.Equal(1f, UnityEngine.Time.timeScale);
+			g.Run("press handlePause", "press backFromPause", "wait 2");
+			look = g.Look();
+			Assert.StartsWith("screen: START\n", look);
+			Assert.DoesNotContain("pauseTitle", look);
+			Assert.Equal(1f, UnityEngine.Time.timeScale);
+		}
+	}
+}
