@@ -27,8 +27,16 @@ public class GameSession {
 
 	static Device Dev { get { return EngineHost.Device; } }
 
+	/// <summary>One frame; an opened URL leaves the app and the player comes back after it.</summary>
 	public void Frame() {
-		if (!Ended) EngineHost.RunFrame(FrameTime);
+		if (Ended) return;
+		EngineHost.RunFrame(FrameTime);
+		if (!EngineHost.UrlOpened) return;
+		EngineHost.UrlOpened = false;
+		EngineHost.SetPause(true);
+		EngineHost.SetFocus(false);
+		EngineHost.SetPause(false);
+		EngineHost.SetFocus(true);
 	}
 
 	public void Wait(float seconds) {

@@ -33,6 +33,7 @@ namespace UnityEngine
 		public static Device Device { get; } = new Device();
 		public static bool PrefabMode { get; set; }
 		public static bool QuitRequested { get; internal set; }
+		public static bool UrlOpened { get; set; }
 
 		public static void Reset()
 		{
@@ -51,6 +52,7 @@ namespace UnityEngine
 			RenderSettings.reset();
 			Application.reset();
 			QuitRequested = false;
+			UrlOpened = false;
 		}
 
 		public static void SetPrefsFile(string path) => PlayerPrefs.setFile(path);

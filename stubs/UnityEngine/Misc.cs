@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static void Quit() { EngineHost.QuitRequested = true; }
-		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); EngineHost.UrlOpened = true; }
 		public static void CaptureScreenshot(string filename, int superSize) => Debug.Log("CaptureScreenshot: " + filename);
 		internal static void reset() { targetFrameRate = -1; }
 	}
