@@ -523,7 +523,7 @@ public static partial class SceneBuilder
 		DailyIncome d = Add<DailyIncome>(name, parent);
 		d.incomeVal = Lbl(d.transform, name + "Value");
 		d.incomeTime = Lbl(d.transform, name + "Time");
-		d.minAbr = L(" MIN");
+		d.minAbr = L("MIN");
 		return d;
 	}
 
