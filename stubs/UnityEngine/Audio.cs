@@ -14,8 +14,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
-		public float volume = 1f, pitch = 1f;
+		public bool loop;
+		public float pitch = 1f;
 		bool playing, paused;
 		float playedFrom, playedBefore;
 
@@ -30,7 +30,5 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = paused = false; playedBefore = 0; }
 		public void Pause() { if (!playing) return; playedBefore = played; playing = false; paused = true; }
-		public void UnPause() { if (paused) Play(); }
-		public void PlayOneShot(AudioClip c) { }
 	}
 }

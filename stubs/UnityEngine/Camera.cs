@@ -11,10 +11,8 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_orthographicSize = 5f;
 		public bool orthographic = true;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float nearClipPlane = 0.3f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor;
 
 		public float orthographicSize { get => m_orthographicSize; set => m_orthographicSize = value; }
 		public float aspect => Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
@@ -40,8 +38,6 @@ namespace UnityEngine
 			var l = new Vector3((s.x / Screen.width * 2f - 1f) * orthographicSize * aspect, (s.y / Screen.height * 2f - 1f) * orthographicSize, s.z);
 			return transform.position + transform.rotation * l;
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
 		public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.rotation * Vector3.forward);
 	}
 }

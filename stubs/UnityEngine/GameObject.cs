@@ -36,7 +36,6 @@ namespace UnityEngine
 		public int layer { get => m_layer; set => m_layer = value; }
 		public string tag { get => m_tag; set => m_tag = value; }
 		public bool CompareTag(string t) => m_tag == t;
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{

@@ -40,7 +40,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode k) => cur.keys.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => cur.keys.Contains(k) && !prev.keys.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => !cur.keys.Contains(k) && prev.keys.Contains(k);
 
 		static bool mb(Device d, int b) => b >= 0 && b < d.mouseButtons.Length && d.mouseButtons[b];
 		public static bool GetMouseButton(int b) => mb(cur, b);
@@ -50,7 +49,6 @@ namespace UnityEngine
 
 		public static Touch[] touches => (Touch[])touchArray.Clone();
 		public static int touchCount => touchArray.Length;
-		public static Touch GetTouch(int i) => touchArray[i];
 		public static bool multiTouchEnabled { get => cur.multiTouchEnabled; set { cur.multiTouchEnabled = value; EngineHost.Device.multiTouchEnabled = value; } }
 
 		static bool button(Device d, string n)
@@ -67,6 +65,5 @@ namespace UnityEngine
 			if (n == "Horizontal") return cur.horizontal;
 			throw new ArgumentException("Input Axis " + n + " is not setup.");
 		}
-		public static float GetAxisRaw(string n) { float v = GetAxis(n); return v > 0 ? 1 : v < 0 ? -1 : 0; }
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) => write("Warning: " + message);
 		public static void LogError(object message) => write("Error: " + message);
 		public static void LogException(Exception e) => write("Exception: " + e);
-		public static void LogFormat(string format, params object[] args) => write(string.Format(format, args));
 	}
 
 	public static class Random

@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
 				if (!g.m_destroyed && !g.m_asset && g.m_transform.m_parent == null) r.Add(g);
 			return r.ToArray();
 		}
-		public int rootCount => GetRootGameObjects().Length;
 	}
 
 	public static class SceneManager

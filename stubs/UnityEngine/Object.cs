@@ -46,8 +46,6 @@ namespace UnityEngine
 			if (isNull(obj)) return;
 			Scene.pendingDestroys.Add((obj, Time.time + t));
 		}
-		public static void DestroyImmediate(Object obj) => Scene.destroyNow(obj);
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);

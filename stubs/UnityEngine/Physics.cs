@@ -82,9 +82,7 @@ namespace UnityEngine
 		public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
 		public Vector2 velocity;
 		public float angularVelocity;
-		public float gravityScale = 1f;
 		public float mass = 1f;
-		public bool simulated = true;
 		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
 		public void AddForce(Vector2 force, ForceMode2D mode) { if (m_BodyType == RigidbodyType2D.Dynamic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
 		public void AddTorque(float torque) { if (m_BodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / mass * Time.fixedDeltaTime * Mathf.Rad2Deg; }

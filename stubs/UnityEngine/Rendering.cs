@@ -67,7 +67,6 @@ namespace UnityEngine
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 		public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-		public int sortingOrder;
 
 		void own(int i)
 		{

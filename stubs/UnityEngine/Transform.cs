@@ -62,7 +62,6 @@ namespace UnityEngine
 		public int childCount => m_children.Count;
 		public Transform GetChild(int i) => m_children[i];
 		public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 		public Transform Find(string path)
 		{
 			Transform cur = this;

@@ -55,7 +55,6 @@ namespace Spine
 			return set(trackIndex, new Animation("<empty>", 0f), false);
 		}
 
-		public TrackEntry GetCurrent(int trackIndex) { return trackIndex < tracks.Count ? tracks[trackIndex] : null; }
 
 		public void ClearTracks() { tracks.Clear(); }
 
