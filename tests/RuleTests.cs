@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using T = CellContentType;
+
+/// <summary>Rules the jobs rest on: saving, terrain sequences and checkpoints, house item prices and locks.</summary>
+public class RuleTests {
+	static string Saved(int digs, int coins, System.Action<PlayerVals> more = null) {
+		string prefs = TestGame.NewPrefsFile();
+		using (TestGame first = new TestGame(prefs)) {
+			PlayerVals.instance.increaseTotalDigs(digs);
+			PlayerVals.instance.increaseTotalCoins(coins);
+			if (more != null) more(PlayerVals.instance);
+			first.Quit();
+		}
+		return prefs;
+	}
+
+	[Fact]
+	public void TimersCheckpointsListsAndQuitTimeReadBackAfterRestart() {
+		string prefs = Saved(30, 0, pv => {
+			pv.setTreasureRemainingTime(3, 1.5f);
+			pv.setTreasureRemainingTime(7, 42.25f);
+			pv.saveTreasureTimes();
+			pv.handleCheckpointConsumed(0, 1);
+			pv.handleCheckpointConsumed(1, 0);
+			pv.handleCheckpointConsumed(1, 2);
+			pv.saveUnlockedCheckpoints();
+			pv.addNewChests(new List<int> { 3, 0, 3 });
+		});
+		using (TestGame g = new TestGame(prefs)) {
+			PlayerVals pv = PlayerVals.instance;
+			Assert.Equal(1.5f, pv.getTreasureRemainingTime(3));
+			Assert.Equal(42.25f, pv.getTreasureRemainingTime(7));
+			Assert.True(pv.isCheckpointUnlocked(0, 1) && pv.isCheckpointUnlocked(1, 2));
+			Assert.False(pv.isCheckpointUnlocked(1, 1));
+			Assert.False(pv.isCheckpointUnlocked(2, 0));
+			Assert.Equal(new[] { 3, 0, 3 }, pv.getChestsToOpen());
+			Assert.InRange(pv.getTimeDiffFromLastQuit(), 0, 60);
+		}
+	}
+
+	[Theory]
+	[InlineData(1999, 6, 0.998f)]
+	[InlineData(2000, 7, 0f)]
+	[InlineData(3500, 8, 0.5f)]
+	public void LevelFromDigsPastTheTableSpansThousandDigs(int digs, int level, float progress) {
+		EngineHost.Reset();
+		PlayerVals pv = new GameObject("vals").AddComponent<PlayerVals>();
+		pv.loadPrefs();
+		pv.increaseTotalDigs(digs);
+		int lev;
+		Assert.Equal(progress, pv.getCurrentProgress(out lev), 3);
+		Assert.Equal(level, lev);
+	}
+
+	static T[] Types(TerrainRow r) {
+		return Enumerable.Range(0, r.getCellsNumber()).Select(i => r.getCell(i).getContent().contentType).ToArray();
+	}
+
+	[Fact]
+	public void SequenceYieldsToGenerateRowsThenStartsOver() {
+		using (TestGame g = new TestGame()) {
+			RowsProducer p = GameEngine.instance.getCurrentEnvironment().menuWorld.terrainGenerator.rowProducer;
+			SequentialRowSequence s = new GameObject("seq").AddComponent<SequentialRowSequence>();
+			s.types = new[] { T.GROUND, T.GOLD, T.ENERGY };
+			s.toGenerate = 4;
+			s.init();
+			List<TerrainRow> rows = s.getNextRows(p, 3, true, Vector3.zero, new List<TerrainRow>(), 0);
+			Assert.Equal(3, rows.Count);
+			Assert.False(s.hasFinished());
+			rows.AddRange(s.getNextRows(p, 5, false, Vector3.zero, rows, 3));
+			Assert.Equal(4, rows.Count);
+			Assert.True(s.hasFinished());
+			for (int k = 0; k < 4; k++) Assert.All(Types(rows[k]), t => Assert.Equal(s.types[k % 3], t));
+			List<TerrainRow> again = s.getNextRows(p, 2, true, Vector3.zero, rows, 4);
+			Assert.Equal(2, again.Count);
+			Assert.Equal(T.GROUND, Types(again[0])[0]);
+		}
+	}
+
+	static bool Kills(T t) { return t == T.DEATH || t == T.STONE; }
+
+	[Fact]
+	public void RandomRowNeverPutsAKillingCellAfterAKillingOne() {
+		using (TestGame g = new TestGame()) {
+			RowsProducer p = GameEngine.instance.getCurrentEnvironment().menuWorld.terrainGenerator.rowProducer;
+			SimpleRowSequence s = new GameObject("simple").AddComponent<SimpleRowSequence>();
+			foreach (T t in new[] { T.DEATH, T.STONE, T.GOLD }) {
+				GameObject o = new GameObject("p" + t);
+				o.transform.parent = s.transform;
+				o.AddComponent<CellProbability>().cellType = t;
+			}
+			s.toGenerate = 20;
+			s.init();
+			List<TerrainRow> rows = s.getNextRows(p, 20, true, Vector3.zero, new List<TerrainRow>(), 0);
+			Assert.Equal(20, rows.Count);
+			int killing = 0;
+			foreach (TerrainRow r in rows) {
+				T[] c = Types(r);
+				for (int i = 1; i < c.Length; i++)
+					Assert.False(Kills(c[i]) && Kills(c[i - 1]), string.Join(",", c));
+				killing += c.Count(Kills);
+			}
+			Assert.True(killing > 0);
+		}
+	}
+
+	[Theory]
+	[InlineData(0, 1, 13, 2)]
+	[InlineData(1, 1, 6, 3)]
+	public void CheckpointStartRowAndCount(int world, int checkpoint, int startRow, int checkpoints) {
+		using (TestGame g = new TestGame()) {
+			TerrainGenerator t = GameEngine.instance.getCurrentEnvironment().worlds[world].terrainGenerator;
+			int initial;
+			t.init(5, checkpoint, out initial, world, 0);
+			Assert.Equal(startRow, initial);
+			Assert.Equal(checkpoints, t.getCheckpointsNumber());
+		}
+	}
+
+	[Fact]
+	public void HouseItemLockedBelowItsLevelAndNotBoughtWithoutCoins() {
+		using (TestGame g = new TestGame(Saved(30, 50))) {
+			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press maskLava");
+			Assert.Contains("itemLocked: LOCKED\n", g.Look());
+			Assert.Contains("itemDescription: LEVEL 2 REQUIRED\n", g.Look());
+			Assert.Contains("no active button buyLastItem", g.Run("press buyLastItem"));
+			g.Run("press helmStone", "press buyLastItem");
+			Assert.Contains("itemPrice: BUY 60\n", g.Look());
+			Assert.DoesNotContain("itemSelected", g.Look());
+			g.Quit();
+			Assert.Contains("MONEY\t50\n", g.Prefs);
+			Assert.DoesNotContain("AXE_ID\t1", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void ItemPriceStepsThenItStaysBoughtAfterRestart() {
+		string prefs = Saved(30, 130);
+		using (TestGame g = new TestGame(prefs)) {
+			UnlockedItem pick = GameEngine.instance.upgradesManager.pickaxes[0];
+			Assert.True(GameEngine.instance.buyUpgrade(pick));
+			Assert.Equal(80, pick.getBuyPrice());
+			Assert.Equal(ButtonState.AVAILABLE, pick.state);
+			Assert.True(GameEngine.instance.buyUpgrade(pick));
+			Assert.Equal(ButtonState.BOUGHT, pick.state);
+			g.Quit();
+			Assert.Contains("MONEY\t10\n", g.Prefs);
+		}
+		using (TestGame g = new TestGame(prefs)) {
+			Assert.Equal(ButtonState.BOUGHT, GameEngine.instance.upgradesManager.pickaxes[0].state);
+		}
+	}
+}
