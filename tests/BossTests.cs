@@ -4,18 +4,12 @@ public class BossTests {
 	/// <summary>Prefs of a player who reached checkpoint 1 of the last world (and maybe finished the game),
 	/// saved by the game's own methods.</summary>
 	static string BossPrefs(bool finished) {
-		string prefs = TestGame.NewPrefsFile();
-		using (TestGame first = new TestGame(prefs)) {
-			PlayerVals pv = PlayerVals.instance;
-			pv.increaseTotalDigs(60);
-			pv.increaseTotalCoins(100);
+		return TestGame.Saved(60, 100, pv => {
 			pv.handleCheckpointConsumed(0, 1);
 			pv.handleCheckpointConsumed(1, 1);
 			pv.saveUnlockedCheckpoints();
 			if (finished) pv.setGameFinished();
-			first.Quit();
-		}
-		return prefs;
+		});
 	}
 
 	static string[] Taps(int pairs, string wait) {

@@ -5,14 +5,7 @@ using Xunit;
 public class DigTests {
 	/// <summary>A returning player's prefs (past the intro; best 60, so no how-to-play), saved by the game.</summary>
 	static string Saved(Action<PlayerVals> more = null) {
-		string prefs = TestGame.NewPrefsFile();
-		using (TestGame first = new TestGame(prefs)) {
-			PlayerVals.instance.increaseTotalDigs(30);
-			PlayerVals.instance.setBestScore(60);
-			if (more != null) more(PlayerVals.instance);
-			first.Quit();
-		}
-		return prefs;
+		return TestGame.Saved(30, 0, pv => { pv.setBestScore(60); if (more != null) more(pv); });
 	}
 
 	static string Tap(char c) { return c == 'L' ? "tap 100 600" : "tap 600 600"; }

@@ -6,16 +6,7 @@ using Xunit;
 
 public class MenuTests {
 	/// <summary>A returning player's prefs, written through a first session with the game's own saving.</summary>
-	static string Saved(int coins, Action<PlayerVals> more = null) {
-		string prefs = TestGame.NewPrefsFile();
-		using (TestGame first = new TestGame(prefs)) {
-			PlayerVals.instance.increaseTotalDigs(30);
-			PlayerVals.instance.increaseTotalCoins(coins);
-			if (more != null) more(PlayerVals.instance);
-			first.Quit();
-		}
-		return prefs;
-	}
+	static string Saved(int coins, Action<PlayerVals> more = null) { return TestGame.Saved(30, coins, more); }
 
 	static void Checkpoint1(PlayerVals p) { p.handleCheckpointConsumed(0, 1); p.saveUnlockedCheckpoints(); }
 

@@ -6,20 +6,9 @@ using T = CellContentType;
 
 /// <summary>Rules the jobs rest on: saving, terrain sequences and checkpoints, house item prices and locks.</summary>
 public class RuleTests {
-	static string Saved(int digs, int coins, System.Action<PlayerVals> more = null) {
-		string prefs = TestGame.NewPrefsFile();
-		using (TestGame first = new TestGame(prefs)) {
-			PlayerVals.instance.increaseTotalDigs(digs);
-			PlayerVals.instance.increaseTotalCoins(coins);
-			if (more != null) more(PlayerVals.instance);
-			first.Quit();
-		}
-		return prefs;
-	}
-
 	[Fact]
 	public void TimersCheckpointsListsAndQuitTimeReadBackAfterRestart() {
-		string prefs = Saved(30, 0, pv => {
+		string prefs = TestGame.Saved(30, 0, pv => {
 			pv.setTreasureRemainingTime(3, 1.5f);
 			pv.setTreasureRemainingTime(7, 42.25f);
 			pv.saveTreasureTimes();
@@ -122,7 +111,7 @@ public class RuleTests {
 
 	[Fact]
 	public void HouseItemLockedBelowItsLevelAndNotBoughtWithoutCoins() {
-		using (TestGame g = new TestGame(Saved(30, 50))) {
+		using (TestGame g = new TestGame(TestGame.Saved(30, 50))) {
 			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press maskLava");
 			Assert.Contains("itemLocked: LOCKED\n", g.Look());
 			Assert.Contains("itemDescription: LEVEL 2 REQUIRED\n", g.Look());
@@ -138,7 +127,7 @@ public class RuleTests {
 
 	[Fact]
 	public void ItemPriceStepsThenItStaysBoughtAfterRestart() {
-		string prefs = Saved(30, 130);
+		string prefs = TestGame.Saved(30, 130);
 		using (TestGame g = new TestGame(prefs)) {
 			UnlockedItem pick = GameEngine.instance.upgradesManager.pickaxes[0];
 			Assert.True(GameEngine.instance.buyUpgrade(pick));

@@ -3,18 +3,6 @@ using System.Linq;
 using Xunit;
 
 public class ServiceTests {
-	/// <summary>A returning player's prefs, saved by a first session through the game's own PlayerVals.</summary>
-	static string Saved(int digs, int coins = 0, Action<PlayerVals> more = null) {
-		string prefs = TestGame.NewPrefsFile();
-		using (TestGame first = new TestGame(prefs)) {
-			PlayerVals.instance.increaseTotalDigs(digs);
-			PlayerVals.instance.increaseTotalCoins(coins);
-			if (more != null) more(PlayerVals.instance);
-			first.Quit();
-		}
-		return prefs;
-	}
-
 	/// <summary>Starts a run and digs R/L taps 0.6 s apart (the first tap starts the run).</summary>
 	static string[] Dig(string moves) {
 		return new[] { "press startGame", "wait 1", "tap 100 600", "wait 1" }
@@ -26,7 +14,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void HouseToolsBoughtAndSelectedWorkInTheNextRun() {
-		string prefs = Saved(100, 130);
+		string prefs = TestGame.Saved(100, 130);
 		using (TestGame g = new TestGame(prefs)) {
 			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press buyLastItem", "press maskLava");
 			Assert.Contains("itemPrice: BUY 90\nitemDescription: LAVA MASK\n", g.Look());
@@ -73,7 +61,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void CoinPacksShowPricesAndEndUnpaid() {
-		using (TestGame g = new TestGame(Saved(10))) {
+		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions");
 			Assert.Contains("priceCOINS_SMALL: $0.99\n", g.Look());
 			Assert.Contains("purchase of coins_big not paid", g.Run("press buyCOINS_BIG", "wait 1"));
@@ -85,7 +73,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void BuyAllCharactersEndsUnpaid() {
-		using (TestGame g = new TestGame(Saved(10))) {
+		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			g.Run("wait 1", "press openShop", "wait 1");
 			for (int i = 0; i < 5; i++) g.Run("press scrollRight", "wait 0.7");
 			Assert.Contains("packPrice: $0.99\n", g.Look());
@@ -99,7 +87,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void RewardedVideoAddsFiftyCoins() {
-		using (TestGame g = new TestGame(Saved(10))) {
+		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions", "press watchVideoForMoney", "press watchVideoForMoney", "press backFromMoreCoins");
 			Assert.Contains("totalCoins: 100\n", g.Look());
 			g.Quit();
@@ -109,7 +97,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void RunEndShowsAnInterstitialSubmitsScoresAndRemoveAdsEndsUnpaid() {
-		using (TestGame g = new TestGame(Saved(10))) {
+		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			string o = g.Run("wait 1", "press openLeaderboards", "press openAchievements");
 			Assert.Contains("Social: leaderboard UI\nSocial: achievements UI\n", o);
 			Assert.DoesNotContain("to score", g.Run(Dig(toLava)));
@@ -129,7 +117,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void RatePromptComesOnceAllIncomeIsCollected() {
-		string prefs = Saved(100, 0, v => { v.getTreasuresData()[0] = 1; v.getTreasuresData()[1] = 1; v.saveTreasures(); });
+		string prefs = TestGame.Saved(100, 0, v => { v.getTreasuresData()[0] = 1; v.getTreasuresData()[1] = 1; v.saveTreasures(); });
 		using (TestGame g = new TestGame(prefs)) {
 			string o = g.Run("wait 1", "press showFirstIncome", "wait 1", "press getCoinFromTreasure", "wait 1");
 			Assert.DoesNotContain("rate this app", o);
@@ -140,7 +128,7 @@ public class ServiceTests {
 
 	[Fact]
 	public void PauseResumeAndQuitARun() {
-		using (TestGame g = new TestGame(Saved(10))) {
+		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			g.Run("press startGame", "wait 1", "tap 100 600", "wait 1", "tap 600 600", "wait 0.6", "press handlePause", "wait 2");
 			string look = g.Look();
 			Assert.StartsWith("screen: IN_GAME\n", look);

@@ -21,6 +21,18 @@ public sealed class TestGame : IDisposable {
 
 	public static string NewPrefsFile() { return Path.GetTempFileName(); }
 
+	/// <summary>A prefs file saved by a first session through the game's own PlayerVals.</summary>
+	public static string Saved(int digs, int coins = 0, Action<PlayerVals> more = null) {
+		string prefs = NewPrefsFile();
+		using (TestGame first = new TestGame(prefs)) {
+			PlayerVals.instance.increaseTotalDigs(digs);
+			PlayerVals.instance.increaseTotalCoins(coins);
+			if (more != null) more(PlayerVals.instance);
+			first.Quit();
+		}
+		return prefs;
+	}
+
 	/// <summary>Runs device lines and returns what was printed while they ran.</summary>
 	public string Run(params string[] lines) {
 		int from = output.GetStringBuilder().Length;
