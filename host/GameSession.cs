@@ -52,6 +52,7 @@ public class GameSession {
 			switch (a[0]) {
 				case "wait": Wait(F(a[1])); break;
 				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
+				case "axis": Dev.horizontal = F(a[1]); break;
 				case "tap": Tap(F(a[1]), F(a[2])); break;
 				case "drag": Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4])); break;
 				case "press": Press(a[1]); break;
@@ -67,11 +68,12 @@ public class GameSession {
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>The key is held for one frame and released the next. Space and Escape also drive
-	/// the "Jump" and "Cancel" buttons, as in Unity's default input settings.</summary>
+	/// the "Jump" and "Cancel" buttons, as in Unity's default input settings, where JoystickButton1
+	/// (the TV remote's Menu) is Cancel's alternate.</summary>
 	public void Key(KeyCode k) {
 		Dev.keys.Add(k);
 		Dev.jump = k == KeyCode.Space;
-		Dev.cancel = k == KeyCode.Escape;
+		Dev.cancel = k == KeyCode.Escape || k == KeyCode.JoystickButton1;
 		Frame();
 		Dev.keys.Remove(k);
 		Dev.jump = Dev.cancel = false;

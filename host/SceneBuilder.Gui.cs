@@ -93,7 +93,6 @@ public static partial class SceneBuilder
 		cg.coinsLabel = Lbl(cg.transform, "runCoins", "", true);
 		cg.dailyIncome = Lbl(Go("Unused", cg.transform).transform, "unused");
 		cg.dailyIncome.transform.parent.gameObject.SetActive(false);
-		Focus(ig);
 		GameScreen pause = g.pauseScreen = Scr<GameScreen>(gt, "Pause");
 		Lbl(P(pause), "pauseTitle", "PAUSE");
 		Btn(P(pause), "resume", ge);
@@ -234,15 +233,18 @@ public static partial class SceneBuilder
 
 		ChestScreen ch = es.chestScreen = Scr<ChestScreen>(gt, "Chest");
 		Transform cp = P(ch);
+		// The slots stay active beside the panel (the game fills them before it shows the screen);
+		// what they show is in a panel of their own, shown and hidden with the screen's.
 		ch.items = new ChestItem[3];
 		for (int i = 0; i < 3; i++)
 		{
-			ChestItem it = ch.items[i] = Add<ChestItem>("ChestItem" + i, cp, i - 1);
-			it.coinsValue = Lbl(it.transform, "chestCoins" + i);
-			it.progressLabel = Lbl(it.transform, "chestProgress" + i, "", true);
-			it.tresBacks = new[] { Go("Back0", it.transform), Go("Back1", it.transform), Go("Back2", it.transform) };
-			it.panel = Add<UIPanel>("Panel", it.transform);
+			ChestItem it = ch.items[i] = Add<ChestItem>("ChestItem" + i, ch.transform, i - 1);
+			it.panel = Panel(it.transform, "Panel");
+			it.coinsValue = Lbl(it.panel.transform, "chestCoins" + i);
+			it.progressLabel = Lbl(it.panel.transform, "chestProgress" + i, "", true);
+			it.tresBacks = new[] { Go("Back0", it.panel.transform), Go("Back1", it.panel.transform), Go("Back2", it.panel.transform) };
 		}
+		ch.panels = new[] { ch.panels[0], ch.items[0].panel, ch.items[1].panel, ch.items[2].panel };
 		ch.message = Loc(cp, "chestMessage", null);
 		ch.messagePanel = ch.message.gameObject.AddComponent<UIPanel>();
 		ch.newExhibit = L("NEW EXHIBIT!", "NOWY EKSPONAT!");
@@ -334,6 +336,7 @@ public static partial class SceneBuilder
 			l.destLevelId = locs[i, 0];
 			l.destCheckpointIndex = locs[i, 1];
 			l.startScore = locs[i, 2];
+			if (i == 0) l.continuePrize = 0;
 			l.treasureId = locs[i, 3];
 			l.label = Lbl(l.transform, "locationName" + i);
 			l.prize = Lbl(l.transform, "locationPrice" + i);
@@ -371,11 +374,11 @@ public static partial class SceneBuilder
 		Transform p = P(bh);
 		bh.kilofs = Icons(p, "Pickaxes", upgrades.pickaxes, 1);
 		bh.specials = Icons(p, "Specials", upgrades.specials, 2);
-		bh.priceLabel = Lbl(p, "itemPrice");
 		bh.desc = Add<ItemDescription>("Description", p);
 		bh.desc.label = Lbl(bh.desc.transform, "itemDescription");
 		bh.buttons = new GameObject[Enum.GetValues(typeof(ButtonState)).Length];
 		bh.buttons[(int)ButtonState.AVAILABLE] = Btn(p, "buyLastItem", bh).gameObject;
+		bh.priceLabel = Lbl(bh.buttons[(int)ButtonState.AVAILABLE].transform, "itemPrice");
 		bh.buttons[(int)ButtonState.BOUGHT] = Btn(p, "selectLastItem", bh).gameObject;
 		bh.buttons[(int)ButtonState.SELECTED] = Lbl(p, "itemSelected", "SELECTED").gameObject;
 		bh.buttons[(int)ButtonState.LOCKED] = Lbl(p, "itemLocked", "LOCKED").gameObject;
@@ -518,11 +521,11 @@ public static partial class SceneBuilder
 		return o;
 	}
 
-	static DailyIncome Income(Transform parent, string name)
+	static DailyIncome Income(Transform parent, string name, bool time = true)
 	{
 		DailyIncome d = Add<DailyIncome>(name, parent);
 		d.incomeVal = Lbl(d.transform, name + "Value");
-		d.incomeTime = Lbl(d.transform, name + "Time");
+		if (time) d.incomeTime = Lbl(d.transform, name + "Time");
 		d.minAbr = L("MIN");
 		return d;
 	}

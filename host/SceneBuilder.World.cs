@@ -151,7 +151,7 @@ public static partial class SceneBuilder
 		te.treasureName = Lbl(te.transform, "bookTreasure");
 		te.levelName = Lbl(te.transform, "bookLevel");
 		te.upgradeProgress = Lbl(te.transform, "bookProgress");
-		te.dailyIncome = Income(te.transform, "bookIncome");
+		te.dailyIncome = Income(te.transform, "bookIncome", false);
 		Fill(te);
 		treasureElementPrefab = te.gameObject;
 	}
@@ -450,7 +450,8 @@ public static partial class SceneBuilder
 		BossParts(boss);
 		bs.bossPrefab = boss.gameObject;
 		bs.talkSequence = TalkSeq(bs.transform, "BossTalk", WarningType.ACTIVATE_TNT, "YOU WILL NEVER GET HER BACK!", "LET HER GO, MOLE KING!");
-		bs.talkFinishedSequence = TalkSeq(bs.transform, "BossTalkAgain", WarningType.ACTIVATE_TNT, "YOU AGAIN? FINE, PASS.");
+		// No fight follows this talk: it ends on the boss yielding, not on the dynamite call.
+		bs.talkFinishedSequence = TalkSeq(bs.transform, "BossTalkAgain", WarningType.BOSS_DEFEATED, "YOU AGAIN? FINE, PASS.");
 		bs.startActions = new List<BossAction> { State(bs.transform, BossState.TALKING) };
 		BossDestroyAction destroy = Add<BossDestroyAction>("Destroy", bs.transform);
 		bs.destroyAction = destroy;

@@ -153,6 +153,8 @@ public static partial class SceneBuilder
 			b.treasureName = park.treasuresNames[i] = "TREASURE " + i;
 			b.treasureLocalizedName = L("TREASURE " + i, "SKARB " + i, "SCHATZ " + i);
 			b.incomeTime = 1;
+			// Treasures 0-2 lie at their rows of the level data; the others deeper than it ends.
+			b.depthOfOccurence = i < 3 ? new[] { 12, 23, 42 }[i] : 80 + 10 * i;
 			b.levelObjects = new GameObject[3];
 			for (int l = 0; l < 3; l++)
 			{

@@ -325,6 +325,9 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 	public void selectUpgrade(UnlockedItem it)
 	{
 		this.upgradesManager.handleSelect(it);
+		// The waiting miner takes the new selection, as selectPlayer does for a hero.
+		ShopPlayer pl = this.getCurrentPlayerData();
+		this.currentEnvironment.setNewPlayer(pl.playablePlayer, pl);
 	}
 
 	public void showHouseUpgrades()
@@ -1407,7 +1410,6 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 			this.submitScores(1f);
 		}
 
-		this.updateLevelBar();
 		this.diedWorld = this.currentEnvironment.getCurrentWorldIndex();
 		this.StartCoroutine(this.scheduledSetCullPools(1.8f));
 	}
@@ -1435,6 +1437,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		// savePlayerVals adds the run's coins and digs to the totals. It must run before the
 		// leaderboard submissions that read those totals, and it runs once per final run.
 		this.savePlayerVals();
+		this.updateLevelBar();
 		this.StartCoroutine(this.scheduledUpdateTotalCoins(this.playerVals.getTotalCoins(), updateCoinsTimeout));
 		LeaderboardsAccessor.instance.submitScore(LeaderboardType.SCORE, (long)this.playerVals.getBestScore());
 		LeaderboardsAccessor.instance.submitScore(LeaderboardType.TOTAL, (long)this.playerVals.getTotalDigs());

@@ -19,8 +19,9 @@ public class LevelData
 			consumedCheckpoints.Add(idx);
 	}
 
+	// A world's checkpoint 0 (its top) counts as reached once the world has data.
 	public bool hasUnlockedCheckpoint(int idx)
 	{
-		return consumedCheckpoints.Contains(idx);
+		return idx == 0 || consumedCheckpoints.Contains(idx);
 	}
 }

@@ -311,12 +311,13 @@ public class Park : MonoBehaviour {
         }
         if (buildingsDict.ContainsKey(treasureId)) {
             buildingsDict[treasureId].showLevel(level, upgradeCounter);
-            // The first show activates the building and adds it to allBuilds; repeated calls only
-            // update its level.
+            // The first show activates the building and adds it to allBuilds unless init already
+            // did; repeated calls only update its level.
             if (!buildingsDict[treasureId].gameObject.activeInHierarchy) {
                 Debug.Log("Showing building: " + treasureId);
                 buildingsDict[treasureId].gameObject.SetActive(true);
-                allBuilds.Add(buildingsDict[treasureId].transform);
+                if (!allBuilds.Contains(buildingsDict[treasureId].transform))
+                    allBuilds.Add(buildingsDict[treasureId].transform);
             }
         }
     }

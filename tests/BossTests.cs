@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class BossTests {
@@ -57,6 +58,7 @@ public class BossTests {
 			g.Run("wait 1.3");
 			Assert.Contains("YOU AGAIN? FINE, PASS.", g.Look());
 			string o = g.Run("tap 100 640", "wait 0.3");
+			Assert.DoesNotContain("USE THE DYNAMITE!", g.Look());
 			o += g.Run(Taps(3, "0.3"));
 			Assert.DoesNotContain("DESTROING", o);
 			Assert.Contains("score: 5", g.Look());
@@ -76,8 +78,17 @@ public class BossTests {
 			Assert.Contains("Handling cancel", g.Run("key Escape", "wait 0.5"));
 			Assert.StartsWith("screen: START\n", g.Look());
 			Assert.Contains("CaptureScreenshot: Screenshot0.png", g.Run("key S"));
-			g.Run("key Escape");
-			Assert.True(g.Session.Ended);
+			// The remote's Menu closes the options overlay; Jump digs on the touch surface's side.
+			g.Run("press showSettings", "wait 0.5", "key JoystickButton1", "wait 0.5");
+			Assert.DoesNotContain("optionsTitle", g.Look());
+			Assert.False(g.Session.Ended);
+			g.Run("press startGame", "wait 1", "key Space", "wait 0.5", "key Space", "wait 0.5");
+			Transform miner = GameEngine.instance.getCurrentEnvironment().getCurrentPlayer().transform;
+			float x = miner.position.x;
+			g.Run("axis -1", "key Space", "wait 0.5");
+			Assert.Contains("score: 2\n", g.Look());
+			Assert.DoesNotContain("pauseTitle", g.Look());
+			Assert.True(miner.position.x < x);
 		}
 	}
 }

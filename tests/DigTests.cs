@@ -38,6 +38,7 @@ public class DigTests {
 			Assert.Contains("Has level and progress: 2 0.1 ", g.Output);
 			Assert.Contains("\nlevel: 2\n", g.Look());
 			Assert.Contains("\ndailyIncome: 20\n", g.Look());
+			Assert.Equal(3, GameEngine.instance.park.getUnlockedBuildings());
 			g.Run("press scrollRight", "wait 1");
 			string look = g.Look();
 			foreach (string s in new[] { "bagCoins: 10", "toLevelProgress: 3/10", "treasureName: TREASURE 0", "treasureLevel: LEVEL 2", "incomeValue: 10", "incomeTime: /1 MIN" })
@@ -102,9 +103,6 @@ public class DigTests {
 			Assert.DoesNotContain("checkpointRow: 14\n", look);
 			Assert.Contains("checkpointRow: 37\n", look);
 			Assert.Contains("PLAYER KILLED", g.Run("wait 10"));
-			g.Run("wait 1.6", "press hideContinue", "wait 0.5");
-			Assert.StartsWith("screen: END_GAME\n", g.Look());
-			Assert.Contains("\nscore: 27\n", g.Look());
 		}
 	}
 

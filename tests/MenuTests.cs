@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +21,7 @@ public class MenuTests {
 			g.Run("wait 1", "press startGame", "wait 1");
 			Assert.StartsWith("screen: MAP\n", g.Look());
 			Assert.Contains("locationPrice1: 5\n", g.Look());
+			Assert.DoesNotContain("locationPrice0", g.Look());
 			Assert.DoesNotContain("Start level", g.Run("press location1_0", "wait 0.5"));
 			g.Run("press location0_1", "wait 0.5");
 			Assert.Contains("priceCOINS_SMALL", g.Look());
@@ -28,6 +29,8 @@ public class MenuTests {
 			Assert.StartsWith("screen: START\n", g.Look());
 			g.Run("press startGame", "wait 0.5", "key Escape", "wait 0.5");
 			Assert.StartsWith("screen: START\n", g.Look());
+			// The top of the first world stays open and free.
+			Assert.Contains("Start level: 0 0", g.Run("press startGame", "wait 0.5", "press location0_0", "wait 0.5"));
 			g.Quit();
 			Assert.Contains("MONEY\t3\n", g.Prefs);
 		}
@@ -43,16 +46,17 @@ public class MenuTests {
 
 	[Fact]
 	public void ChestsAddCoinsAndPartsAndLevelUpBuildings() {
-		using (TestGame g = new TestGame(Saved(0, p => { Owned(p, 5, 9); p.addNewChests(new List<int> { 0, 0, 0, 5 }); }))) {
+		using (TestGame g = new TestGame(Saved(0, p => { Owned(p, 5, 9); p.addNewChests(new List<int> { 5, 0, 0, 0 }); }))) {
 			g.Run("wait 1", "press startGame", "wait 3", "key LeftArrow", "wait 1", "key LeftArrow", "wait 17");
 			Assert.Contains("chests: +4\n", g.Look());
 			g.Run("press openChest", "wait 3");
+			Assert.Contains("chestProgress1: 10/10\n", g.Look());
+			Assert.DoesNotContain("Error:", g.Output);
+			g.Run("press openNextChest", "wait 3");
 			Assert.Contains("chestMessage: NEW EXHIBIT!\n", g.Look());
 			g.Run("press openNextChest", "wait 3", "press openNextChest", "wait 3");
 			Assert.Contains("chestProgress1: 3/3\n", g.Look());
 			Assert.Contains("chestMessage: EXHIBIT UPGRADED!\n", g.Look());
-			g.Run("press openNextChest", "wait 3");
-			Assert.Contains("chestProgress1: 10/10\n", g.Look());
 			g.Run("press handleOpenTreasures", "wait 1");
 			string look = g.Look();
 			Assert.StartsWith("screen: START\n", look);
@@ -67,8 +71,9 @@ public class MenuTests {
 	[Fact]
 	public void ParkBagsPayAndTimeAwayCounts() {
 		string prefs = Saved(0, p => { Owned(p, 0, 1); p.setTreasureRemainingTime(0, 3); p.saveTreasureTimes(); });
+		// The same prefs, left 3 s earlier.
 		string same = TestGame.NewPrefsFile();
-		System.IO.File.Copy(prefs, same, true);
+		System.IO.File.WriteAllText(same, Regex.Replace(System.IO.File.ReadAllText(prefs), @"QUIT_TIME\t\d+", "QUIT_TIME\t" + DateTime.Now.AddSeconds(-3).ToFileTimeUtc()));
 		using (TestGame g = new TestGame(prefs)) {
 			g.Run("wait 0.1", "press scrollRight", "wait 0.5");
 			Assert.DoesNotContain("bagValue", g.Look());
@@ -79,7 +84,6 @@ public class MenuTests {
 			g.Quit();
 			Assert.Contains("MONEY\t5\n", g.Prefs);
 		}
-		Thread.Sleep(3000);
 		using (TestGame g = new TestGame(same)) {
 			g.Run("wait 0.1");
 			Assert.Contains("bagValue: 5\n", g.Look());
@@ -151,6 +155,8 @@ public class MenuTests {
 			Assert.Contains("bookCount: TREASURES: \\n1/15\n", look);
 			Assert.Contains("bookTreasure: TREASURE 0\nbookLevel: LVL 1\nbookProgress: UPGRADE PROGRESS: 1/3\n", look);
 			Assert.Equal(14, look.Split("bookTreasure: ???").Length - 1);
+			Assert.Contains("bookTreasure: ???\nbookLevel: LVL 0\nbookProgress: IS FOUND AROUND 23\nbookIncomeValue: ", look);
+			Assert.DoesNotContain("MIN", look);
 			g.Run("press closeBook", "wait 0.5");
 			Assert.StartsWith("screen: IN_HOUSE\n", g.Look());
 		}

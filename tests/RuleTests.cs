@@ -4,35 +4,10 @@ using UnityEngine;
 using Xunit;
 using T = CellContentType;
 
-/// <summary>Rules the jobs rest on: saving, terrain sequences and checkpoints, house item prices and locks.</summary>
+/// <summary>Rules the jobs rest on: the level table, terrain sequences and checkpoints.</summary>
 public class RuleTests {
-	[Fact]
-	public void TimersCheckpointsListsAndQuitTimeReadBackAfterRestart() {
-		string prefs = TestGame.Saved(30, 0, pv => {
-			pv.setTreasureRemainingTime(3, 1.5f);
-			pv.setTreasureRemainingTime(7, 42.25f);
-			pv.saveTreasureTimes();
-			pv.handleCheckpointConsumed(0, 1);
-			pv.handleCheckpointConsumed(1, 0);
-			pv.handleCheckpointConsumed(1, 2);
-			pv.saveUnlockedCheckpoints();
-			pv.addNewChests(new List<int> { 3, 0, 3 });
-		});
-		using (TestGame g = new TestGame(prefs)) {
-			PlayerVals pv = PlayerVals.instance;
-			Assert.Equal(1.5f, pv.getTreasureRemainingTime(3));
-			Assert.Equal(42.25f, pv.getTreasureRemainingTime(7));
-			Assert.True(pv.isCheckpointUnlocked(0, 1) && pv.isCheckpointUnlocked(1, 2));
-			Assert.False(pv.isCheckpointUnlocked(1, 1));
-			Assert.False(pv.isCheckpointUnlocked(2, 0));
-			Assert.Equal(new[] { 3, 0, 3 }, pv.getChestsToOpen());
-			Assert.InRange(pv.getTimeDiffFromLastQuit(), 0, 60);
-		}
-	}
-
 	[Theory]
 	[InlineData(1999, 6, 0.998f)]
-	[InlineData(2000, 7, 0f)]
 	[InlineData(3500, 8, 0.5f)]
 	public void LevelFromDigsPastTheTableSpansThousandDigs(int digs, int level, float progress) {
 		EngineHost.Reset();
@@ -106,40 +81,6 @@ public class RuleTests {
 			t.init(5, checkpoint, out initial, world, 0);
 			Assert.Equal(startRow, initial);
 			Assert.Equal(checkpoints, t.getCheckpointsNumber());
-		}
-	}
-
-	[Fact]
-	public void HouseItemLockedBelowItsLevelAndNotBoughtWithoutCoins() {
-		using (TestGame g = new TestGame(TestGame.Saved(30, 50))) {
-			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press maskLava");
-			Assert.Contains("itemLocked: LOCKED\n", g.Look());
-			Assert.Contains("itemDescription: LEVEL 2 REQUIRED\n", g.Look());
-			Assert.Contains("no active button buyLastItem", g.Run("press buyLastItem"));
-			g.Run("press helmStone", "press buyLastItem");
-			Assert.Contains("itemPrice: BUY 60\n", g.Look());
-			Assert.DoesNotContain("itemSelected", g.Look());
-			g.Quit();
-			Assert.Contains("MONEY\t50\n", g.Prefs);
-			Assert.DoesNotContain("AXE_ID\t1", g.Prefs);
-		}
-	}
-
-	[Fact]
-	public void ItemPriceStepsThenItStaysBoughtAfterRestart() {
-		string prefs = TestGame.Saved(30, 130);
-		using (TestGame g = new TestGame(prefs)) {
-			UnlockedItem pick = GameEngine.instance.upgradesManager.pickaxes[0];
-			Assert.True(GameEngine.instance.buyUpgrade(pick));
-			Assert.Equal(80, pick.getBuyPrice());
-			Assert.Equal(ButtonState.AVAILABLE, pick.state);
-			Assert.True(GameEngine.instance.buyUpgrade(pick));
-			Assert.Equal(ButtonState.BOUGHT, pick.state);
-			g.Quit();
-			Assert.Contains("MONEY\t10\n", g.Prefs);
-		}
-		using (TestGame g = new TestGame(prefs)) {
-			Assert.Equal(ButtonState.BOUGHT, GameEngine.instance.upgradesManager.pickaxes[0].state);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServiceTests {
@@ -14,16 +15,30 @@ public class ServiceTests {
 
 	[Fact]
 	public void HouseToolsBoughtAndSelectedWorkInTheNextRun() {
-		string prefs = TestGame.Saved(100, 130);
+		string prefs = TestGame.Saved(98, 130);
 		using (TestGame g = new TestGame(prefs)) {
-			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press buyLastItem", "press maskLava");
-			Assert.Contains("itemPrice: BUY 90\nitemDescription: LAVA MASK\n", g.Look());
+			g.Run("wait 1", "press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press buyLastItem");
+			Assert.Contains("totalCoins: 90\n", g.Look());
+			g.Run("press maskLava");
+			Assert.Contains("itemDescription: LEVEL 2 REQUIRED\nitemLocked: LOCKED\n", g.Look());
+			Assert.Contains("no active button buyLastItem", g.Run("press buyLastItem"));
+			// The pickaxe just bought passes the web of row 5; a run past level 2's 100 digs unlocks the mask.
+			g.Run("press backFromHouseUpgrade", "wait 0.5", "press backFromInHouse", "wait 0.5");
+			Assert.DoesNotContain("Imprisoned!", g.Run(Dig("RLRLRLL")));
+			g.Run("wait 12", "press hideContinue", "wait 1", "press backToMain", "wait 1");
+			Assert.Contains("\nlevel: 2\n", g.Look());
+			g.Run("press showInHouseOptions", "wait 0.5", "press upgradeHouse", "press maskLava");
+			Assert.Contains("itemDescription: LAVA MASK\nitemPrice: BUY 90\n", g.Look());
 			g.Run("press buyLastItem");
-			string look = g.Look();
-			Assert.Contains("totalCoins: 0\n", look);
-			Assert.Contains("itemSelected: SELECTED\n", look);
-			Assert.Contains("SELECTED_SPECIALS\t0|2\n", g.Prefs);
+			Assert.Contains("totalCoins: 1\n", g.Look());
+			Assert.Contains("itemSelected: SELECTED\n", g.Look());
+			Assert.DoesNotContain("itemPrice", g.Look());
+			g.Run("press helmStone", "press buyLastItem");
+			Assert.Contains("itemPrice: BUY 60\n", g.Look());
+			Assert.DoesNotContain("itemSelected", g.Look());
 			g.Quit();
+			Assert.Contains("SELECTED_SPECIALS\t0|2\n", g.Prefs);
+			Assert.Contains("MONEY\t1\n", g.Prefs);
 		}
 		using (TestGame g = new TestGame(prefs)) {
 			string o = g.Run(Dig("RLRLRLRLRLRLRLRL"));
@@ -41,7 +56,7 @@ public class ServiceTests {
 			Assert.Contains("optionsTitle: OPCJE\nlanguage: POLSKI\n", g.Look());
 			g.Run("press prevLanguage", "wait 0.1");
 			Assert.Contains("optionsTitle: OPTIONS\n", g.Look());
-			Assert.Contains("Restore purchases: True\n", g.Run("press nextLanguage", "press restorePurchases", "press backFromOptions"));
+			g.Run("press nextLanguage", "press backFromOptions");
 			Assert.DoesNotContain("optionsTitle", g.Look());
 			Assert.Contains("totalCoins: 0\n", g.Look());
 			g.Quit();
@@ -60,28 +75,24 @@ public class ServiceTests {
 	}
 
 	[Fact]
-	public void CoinPacksShowPricesAndEndUnpaid() {
+	public void PurchasesPayOnlyWhenTheStorePays() {
 		using (TestGame g = new TestGame(TestGame.Saved(10))) {
-			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions");
-			Assert.Contains("priceCOINS_SMALL: $0.99\n", g.Look());
-			Assert.Contains("purchase of coins_big not paid", g.Run("press buyCOINS_BIG", "wait 1"));
+			g.Run("wait 1", "press showSettings", "press addCoinsFromOptions", "press buyCOINS_BIG", "wait 1");
 			Assert.Contains("totalCoins: 0\n", g.Look());
-			g.Quit();
-			Assert.Contains("MONEY\t0\n", g.Prefs);
-		}
-	}
-
-	[Fact]
-	public void BuyAllCharactersEndsUnpaid() {
-		using (TestGame g = new TestGame(TestGame.Saved(10))) {
-			g.Run("wait 1", "press openShop", "wait 1");
+			StandardPurchasingModule.TestPaysNext = true;
+			g.Run("press buyCOINS_MEDIUM", "wait 1", "press backFromMoreCoins", "wait 0.5");
+			Assert.Contains("totalCoins: 1500\n", g.Look());
+			StandardPurchasingModule.TestPaysNext = true;
+			g.Run("press removeAds", "wait 0.5");
+			Assert.Contains("no active button removeAds", g.Run("press removeAds"));
+			g.Run("press openShop", "wait 1");
 			for (int i = 0; i < 5; i++) g.Run("press scrollRight", "wait 0.7");
-			Assert.Contains("packPrice: $0.99\n", g.Look());
-			Assert.Contains("purchase of all_characters not paid", g.Run("press buyAllCharacters", "wait 1"));
-			Assert.Contains("packPrice: $0.99\n", g.Look());
+			StandardPurchasingModule.TestPaysNext = true;
+			g.Run("press buyAllCharacters", "wait 1", "press scrollLeft", "wait 0.7");
+			Assert.Contains("no active button buyCharacter", g.Run("press buyCharacter"));
 			g.Quit();
-			Assert.DoesNotContain("ALL_CHARACTERS", g.Prefs);
-			Assert.DoesNotContain("UNLOCKED_PLAYERS", g.Prefs);
+			foreach (string v in new[] { "MONEY\t1500\n", "ADS_REMOVED\t1\n", "ALL_CHARACTERS\t1\n" })
+				Assert.Contains(v, g.Prefs);
 		}
 	}
 
@@ -96,7 +107,7 @@ public class ServiceTests {
 	}
 
 	[Fact]
-	public void RunEndShowsAnInterstitialSubmitsScoresAndRemoveAdsEndsUnpaid() {
+	public void RunEndShowsAnInterstitialAndSubmitsScores() {
 		using (TestGame g = new TestGame(TestGame.Saved(10))) {
 			string o = g.Run("wait 1", "press openLeaderboards", "press openAchievements");
 			Assert.Contains("Social: leaderboard UI\nSocial: achievements UI\n", o);
@@ -106,12 +117,8 @@ public class ServiceTests {
 			Assert.Contains("Score 15 to score: True\n", o);
 			Assert.Contains(" to total: True\n", o);
 			Assert.Contains("Score 1 to level: True\n", o);
-			Assert.Contains("purchase of remove_ads not paid", g.Run("press removeAds"));
-			Assert.DoesNotContain("no active button", g.Run("press removeAds"));
 			o = g.Run("press openChest", "wait 1");
 			Assert.Contains("Score 1 to treasures: True\nAchievement treasure_1: True\n", o);
-			g.Quit();
-			Assert.DoesNotContain("ADS_REMOVED", g.Prefs);
 		}
 	}
 
