@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static partial class SceneBuilder
 {
-	static GUIController BuildGui(string name, bool tv)
+	static GUIController BuildGui(string name)
 	{
 		GameObject root = Root(name + "Root");
 		GUIController g = Add<GUIController>(name, root.transform);

@@ -83,7 +83,7 @@ public static partial class SceneBuilder
 		ge.topScene = Add<TopScene>("TopScene", null, 0, 6);
 		Add<SpriteRoot>("Sky", ge.topScene.transform);
 
-		GUIController portrait = BuildGui("GUI", false), tv = BuildGui("GUI_TV", true);
+		GUIController portrait = BuildGui("GUI"), tv = BuildGui("GUI_TV");
 		portrait.transform.parent.gameObject.SetActive(true);
 		tv.transform.parent.gameObject.SetActive(true);
 		foreach (UIPanel p in hidden) if (!owners.ContainsKey(p)) p.gameObject.SetActive(false);
@@ -118,7 +118,6 @@ public static partial class SceneBuilder
 		cam = rig.AddComponent<FollowCamera>();
 		Camera c = Add<Camera>("GameCamera", rig.transform);
 		c.orthographicSize = 3.25f;
-		c.gameObject.tag = "MainCamera";
 		cam.cameras = new[] { c };
 		GameObject positions = Go("CameraPositions", null);
 		cam.cameraPositions = new[] { Go("INITIAL", positions.transform, 0, 3, -10).transform, Go("PLAYING", positions.transform, 0, -1.5f, -10).transform };

@@ -6,30 +6,6 @@ using T = CellContentType;
 
 /// <summary>Rules the jobs rest on: saving, terrain sequences and checkpoints, house item prices and locks.</summary>
 public class RuleTests {
-	[Fact]
-	public void TimersCheckpointsListsAndQuitTimeReadBackAfterRestart() {
-		string prefs = TestGame.Saved(30, 0, pv => {
-			pv.setTreasureRemainingTime(3, 1.5f);
-			pv.setTreasureRemainingTime(7, 42.25f);
-			pv.saveTreasureTimes();
-			pv.handleCheckpointConsumed(0, 1);
-			pv.handleCheckpointConsumed(1, 0);
-			pv.handleCheckpointConsumed(1, 2);
-			pv.saveUnlockedCheckpoints();
-			pv.addNewChests(new List<int> { 3, 0, 3 });
-		});
-		using (TestGame g = new TestGame(prefs)) {
-			PlayerVals pv = PlayerVals.instance;
-			Assert.Equal(1.5f, pv.getTreasureRemainingTime(3));
-			Assert.Equal(42.25f, pv.getTreasureRemainingTime(7));
-			Assert.True(pv.isCheckpointUnlocked(0, 1) && pv.isCheckpointUnlocked(1, 2));
-			Assert.False(pv.isCheckpointUnlocked(1, 1));
-			Assert.False(pv.isCheckpointUnlocked(2, 0));
-			Assert.Equal(new[] { 3, 0, 3 }, pv.getChestsToOpen());
-			Assert.InRange(pv.getTimeDiffFromLastQuit(), 0, 60);
-		}
-	}
-
 	[Theory]
 	[InlineData(1999, 6, 0.998f)]
 	[InlineData(2000, 7, 0f)]

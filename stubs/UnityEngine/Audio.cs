@@ -4,11 +4,8 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int frequency { get; private set; }
-		public int channels { get; private set; }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-			=> new AudioClip { m_name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+			=> new AudioClip { m_name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
 	}
 
 	public class AudioSource : Behaviour
@@ -21,7 +18,6 @@ namespace UnityEngine
 
 		float played => playedBefore + (playing ? (Time.unscaledTime - playedFrom) * System.Math.Abs(pitch) : 0);
 		public bool isPlaying => playing && isActiveAndEnabled && clip != null && (loop || played < clip.length);
-		public float time => clip == null || clip.length <= 0 ? 0 : played % clip.length;
 
 		public void Play()
 		{

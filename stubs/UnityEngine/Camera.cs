@@ -10,23 +10,10 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		[SerializeField] float m_orthographicSize = 5f;
-		public bool orthographic = true;
 		public float nearClipPlane = 0.3f;
-		public float depth;
 
 		public float orthographicSize { get => m_orthographicSize; set => m_orthographicSize = value; }
 		public float aspect => Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Component c in Scene.physics)
-					if (c is Camera cam && !cam.m_destroyed && cam.isActiveAndEnabled)
-						if (cam.CompareTag("MainCamera")) return cam;
-				return null;
-			}
-		}
 
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{

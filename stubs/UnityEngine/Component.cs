@@ -13,20 +13,13 @@ namespace UnityEngine
 		public GameObject gameObject => m_gameObject;
 		public Transform transform => m_gameObject?.m_transform;
 		public override string name { get => m_gameObject?.m_name; set { if (m_gameObject != null) m_gameObject.m_name = value; } }
-		public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
-		public bool CompareTag(string t) => m_gameObject.CompareTag(t);
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => m_gameObject.GetComponent(t);
 		public Component GetComponent(string t) => m_gameObject.GetComponent(t);
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>(false);
-		public T GetComponentInParent<T>(bool includeInactive) => m_gameObject.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -46,21 +39,19 @@ namespace UnityEngine
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal IEnumerator routine;
-		internal bool done, endOfFrame;
+		internal bool done;
 		internal float waitUntil;
 		internal int waitFrame;
 		internal Coroutine waitFor;
 
-		internal bool ready(bool eof)
+		internal bool ready()
 		{
-			if (done || eof != endOfFrame) return false;
+			if (done) return false;
 			if (waitFor != null) return waitFor.done;
 			return Time.frameCount > waitFrame && Time.time >= waitUntil;
 		}
@@ -68,7 +59,7 @@ namespace UnityEngine
 		// run until the next yield that waits
 		internal void step()
 		{
-			waitFor = null; endOfFrame = false; waitUntil = 0;
+			waitFor = null; waitUntil = 0;
 			while (!done)
 			{
 				IEnumerator top = stack.Peek();
@@ -87,7 +78,6 @@ namespace UnityEngine
 				if (y is IEnumerator e2) { stack.Push(e2); continue; }
 				if (y is Coroutine c) { if (c.done) continue; waitFor = c; return; }
 				if (y is WaitForSeconds w) { waitUntil = Time.time + w.m_Seconds; return; }
-				if (y is WaitForEndOfFrame) { endOfFrame = true; return; }
 				return;
 			}
 		}
@@ -120,14 +110,12 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = this, routine = routine };
+			var c = new Coroutine { owner = this };
 			c.stack.Push(routine);
 			Scene.coroutines.Add(c);
 			c.step();
 			return c;
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Scene.coroutines) if (c.owner == (object)this && c.routine == routine) c.done = true; }
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Scene.coroutines) if (c.owner == (object)this) c.done = true; }
 
 		public void Invoke(string methodName, float time) => addInvoke(methodName, time, -1);
@@ -140,10 +128,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { foreach (var i in Scene.invokes) if (i.owner == (object)this) i.cancelled = true; }
 		public void CancelInvoke(string methodName) { foreach (var i in Scene.invokes) if (i.owner == (object)this && i.name == methodName) i.cancelled = true; }
-		public bool IsInvoking() { foreach (var i in Scene.invokes) if (i.owner == (object)this && !i.cancelled) return true; return false; }
-		public bool IsInvoking(string methodName) { foreach (var i in Scene.invokes) if (i.owner == (object)this && !i.cancelled && i.name == methodName) return true; return false; }
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	// finds message methods by name (non-public and inherited, the most derived first) and calls them

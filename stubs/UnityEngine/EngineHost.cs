@@ -89,7 +89,7 @@ namespace UnityEngine
 		internal static void register(Component c)
 		{
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
-			else if (c is Collider || c is Collider2D || c is Camera) physics.Add(c);
+			else if (c is Collider || c is Collider2D) physics.Add(c);
 		}
 
 		internal static void syncTree(GameObject go)
@@ -121,7 +121,7 @@ namespace UnityEngine
 				if (b.m_started && b.m_enabledCalled && !b.m_destroyed) Messages.send(b, "Update");
 			}
 			runInvokes();
-			runCoroutines(false);
+			runCoroutines();
 			n = behaviours.Count;
 			for (int i = 0; i < n; i++)
 			{
@@ -129,7 +129,6 @@ namespace UnityEngine
 				if (b.m_started && b.m_enabledCalled && !b.m_destroyed) Messages.send(b, "LateUpdate");
 			}
 			Physics2DState.step();
-			runCoroutines(true);
 			runDestroys();
 			objects.RemoveAll(g => g.m_destroyed);
 			behaviours.RemoveAll(b => b.m_destroyed);
@@ -153,14 +152,14 @@ namespace UnityEngine
 			}
 		}
 
-		static void runCoroutines(bool eof)
+		static void runCoroutines()
 		{
 			int n = coroutines.Count;
 			for (int k = 0; k < n; k++)
 			{
 				Coroutine c = coroutines[k];
 				if (Object.isNull(c.owner)) { c.done = true; continue; }
-				if (c.ready(eof)) c.step();
+				if (c.ready()) c.step();
 			}
 		}
 

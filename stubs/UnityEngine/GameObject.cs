@@ -15,10 +15,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object", true) { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool _)
 		{
 			m_name = name;
@@ -35,7 +31,6 @@ namespace UnityEngine
 		public bool activeInHierarchy => !m_asset && !m_destroyed && activeChain;
 		public int layer { get => m_layer; set => m_layer = value; }
 		public string tag { get => m_tag; set => m_tag = value; }
-		public bool CompareTag(string t) => m_tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -61,14 +56,12 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (Component c in m_components) if (c is T t && !c.m_destroyed) return t; return default; }
-		public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c; return null; }
 		public Component GetComponent(string type)
 		{
 			foreach (Component c in m_components)
 				for (Type t = c.GetType(); t != null && !c.m_destroyed; t = t.BaseType) if (t.Name == type) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() { var r = new List<T>(); foreach (Component c in m_components) if (c is T t && !c.m_destroyed) r.Add(t); return r.ToArray(); }
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) { var r = new List<T>(); collect(this, r, includeInactive, true); return r.Count > 0 ? r[0] : default; }
@@ -94,19 +87,6 @@ namespace UnityEngine
 					if (c != null) return c;
 				}
 			return default;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var r = new List<T>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (includeInactive || t.m_gameObject.activeChain) r.AddRange(t.m_gameObject.GetComponents<T>());
-			return r.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Scene.objects) if (g.m_name == name && g.activeInHierarchy) return g;
-			return null;
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace UnityEngine
 
 		public static Touch[] touches => (Touch[])touchArray.Clone();
 		public static int touchCount => touchArray.Length;
-		public static bool multiTouchEnabled { get => cur.multiTouchEnabled; set { cur.multiTouchEnabled = value; EngineHost.Device.multiTouchEnabled = value; } }
+		public static bool multiTouchEnabled { get => cur.multiTouchEnabled; }
 
 		static bool button(Device d, string n)
 		{

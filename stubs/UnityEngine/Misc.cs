@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value => (float)rng.Next(0, 16777217) / 16777216f;
 		public static float Range(float min, float max) => min + (max - min) * value;
-		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static Vector2 insideUnitCircle
 		{
 			get
@@ -60,19 +59,16 @@ namespace UnityEngine
 		internal static void reset() => registry.Clear();
 		public static Object Load(string path) => registry.TryGetValue(path, out Object o) && o ? o : null;
 		public static Object Load(string path, Type type) { Object o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 	}
 
 	// inert: no Java VM here, so every call answers an empty object, zero or null
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		static T answer<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default;
 		public T Call<T>(string methodName, params object[] args) => answer<T>();
-		public void Call(string methodName, params object[] args) { }
 		public T Get<T>(string fieldName) => answer<T>();
 		public T GetStatic<T>(string fieldName) => answer<T>();
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public string fileName { get; set; }
 		public string menuName { get; set; }
-		public int order { get; set; }
 	}
 
 	public class Object
@@ -52,7 +51,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 		public static Object Instantiate(Object original) => Cloner.clone(original, false, default, default, null, false);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.clone(original, true, position, rotation, null, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.clone(original, true, position, rotation, parent, true);
 		public static Object Instantiate(Object original, Transform parent) => Cloner.clone(original, false, default, default, parent, true);
 
 		// a copy of a plain asset (Material, ScriptableObject, ...)

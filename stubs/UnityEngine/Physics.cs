@@ -42,7 +42,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Transform transform => collider?.transform;
 	}
@@ -66,7 +65,7 @@ namespace UnityEngine
 				if (b.hit(origin, d, out float dist) && dist <= best)
 				{
 					best = dist; found = true;
-					hitInfo = new RaycastHit { point = origin + d * dist, distance = dist, collider = b };
+					hitInfo = new RaycastHit { point = origin + d * dist, collider = b };
 				}
 			}
 			return found;
@@ -74,30 +73,23 @@ namespace UnityEngine
 	}
 
 	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
 
 	public class Rigidbody2D : Component
 	{
 		[SerializeField] RigidbodyType2D m_BodyType;
 		public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-		public Vector2 velocity;
-		public float angularVelocity;
-		public float mass = 1f;
-		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-		public void AddForce(Vector2 force, ForceMode2D mode) { if (m_BodyType == RigidbodyType2D.Dynamic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
-		public void AddTorque(float torque) { if (m_BodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / mass * Time.fixedDeltaTime * Mathf.Rad2Deg; }
+		public void AddForce(Vector2 force) { }
+		public void AddTorque(float torque) { }
 	}
 
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
-		internal Vector2 worldCenter => (Vector2)transform.TransformPoint(new Vector3(offset.x, offset.y, 0));
-		// world half extents (axis aligned) and whether it is a circle
+		internal Vector2 worldCenter => (Vector2)transform.TransformPoint(Vector3.zero);
+		// world half extents (axis aligned)
 		internal virtual Vector2 halfExtents => Vector2.zero;
-		internal virtual bool circle => false;
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -114,13 +106,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override bool circle => true;
-		internal override Vector2 halfExtents { get { Vector3 s = transform.lossyScale; float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); return new Vector2(r, r); } }
-	}
-
 	// 2D trigger enter: sent once when two active colliders (one a trigger, one with a Rigidbody2D) start to overlap
 	static class Physics2DState
 	{
@@ -132,13 +117,6 @@ namespace UnityEngine
 		static bool overlap(Collider2D a, Collider2D b)
 		{
 			Vector2 ca = a.worldCenter, cb = b.worldCenter, ha = a.halfExtents, hb = b.halfExtents;
-			if (a.circle && b.circle) return (ca - cb).magnitude < ha.x + hb.x;
-			if (a.circle || b.circle)
-			{
-				if (a.circle) { (ca, cb) = (cb, ca); (ha, hb) = (hb, ha); }
-				float px = Mathf.Clamp(cb.x, ca.x - ha.x, ca.x + ha.x), py = Mathf.Clamp(cb.y, ca.y - ha.y, ca.y + ha.y);
-				return (new Vector2(px, py) - cb).magnitude < hb.x;
-			}
 			return Math.Abs(ca.x - cb.x) < ha.x + hb.x && Math.Abs(ca.y - cb.y) < ha.y + hb.y;
 		}
 

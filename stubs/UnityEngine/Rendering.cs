@@ -3,27 +3,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-		public static Shader Find(string name) => new Shader { m_name = name };
-	}
+	public class Shader : Object { }
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture : Object { }
 
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color> { ["_Color"] = Color.white };
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture> { ["_MainTex"] = null };
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Shader shader;
 
 		public Material(Shader shader) { this.shader = shader; m_name = shader?.name ?? ""; }
@@ -37,17 +25,14 @@ namespace UnityEngine
 			shader = s.shader;
 			colors = new Dictionary<string, Color>(s.colors); textures = new Dictionary<string, Texture>(s.textures);
 			offsets = new Dictionary<string, Vector2>(s.offsets); scales = new Dictionary<string, Vector2>(s.scales);
-			floats = new Dictionary<string, float>(s.floats);
 		}
 		internal override Object cloneAsset() => new Material(this) { m_name = m_name + "(Clone)" };
 		internal Material instance() => new Material(this) { m_name = m_name + " (Instance)" };
 
-		public bool HasProperty(string n) => colors.ContainsKey(n) || textures.ContainsKey(n) || floats.ContainsKey(n);
+		public bool HasProperty(string n) => colors.ContainsKey(n) || textures.ContainsKey(n);
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Color GetColor(string n) => colors.TryGetValue(n, out Color c) ? c : default;
 		public void SetColor(string n, Color c) => colors[n] = c;
-		public float GetFloat(string n) => floats.TryGetValue(n, out float f) ? f : 0;
-		public void SetFloat(string n, float f) => floats[n] = f;
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Texture GetTexture(string n) => textures.TryGetValue(n, out Texture t) ? t : null;
 		public void SetTexture(string n, Texture t) => textures[n] = t;

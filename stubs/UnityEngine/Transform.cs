@@ -1,10 +1,9 @@
 // Stands in for the Unity engine's Transform: hierarchy with local and world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Quaternion m_localRotation = Quaternion.identity;
@@ -30,13 +29,8 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent) return;
@@ -61,7 +55,6 @@ namespace UnityEngine
 
 		public int childCount => m_children.Count;
 		public Transform GetChild(int i) => m_children[i];
-		public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
 		public Transform Find(string path)
 		{
 			Transform cur = this;
@@ -88,9 +81,6 @@ namespace UnityEngine
 		}
 		public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 		public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
-		public void Translate(Vector3 d) => position += rotation * d;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 		public void Rotate(float x, float y, float z) => m_localRotation = m_localRotation * Quaternion.Euler(x, y, z);
-		public void Rotate(Vector3 e) => Rotate(e.x, e.y, e.z);
 	}
 }

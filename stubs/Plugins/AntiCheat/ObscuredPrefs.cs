@@ -14,8 +14,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static float GetFloat(string key, float defaultValue) { return PlayerPrefs.GetFloat(key, defaultValue); }
 		public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
 		public static string GetString(string key) { return PlayerPrefs.GetString(key, ""); }
-		public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
-		public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
 		public static void Save() { PlayerPrefs.Save(); }
 	}
 }

@@ -16,20 +16,16 @@ namespace GameToolkit.Localization
 
 	public sealed class LocalizationSettings : ScriptableObject
 	{
-		static LocalizationSettings fallback;
 		[SerializeField] List<SystemLanguage> m_AvailableLanguages = new List<SystemLanguage> { SystemLanguage.English };
 
 		public List<SystemLanguage> AvailableLanguages { get { return m_AvailableLanguages; } }
 
-		// the registered resource, or one with English only when the scene registered none
+		// the registered resource
 		public static LocalizationSettings Instance
 		{
 			get
 			{
-				var s = Resources.Load("LocalizationSettings", typeof(LocalizationSettings)) as LocalizationSettings;
-				if (s != null) return s;
-				if (fallback == null) fallback = CreateInstance<LocalizationSettings>();
-				return fallback;
+				return Resources.Load("LocalizationSettings", typeof(LocalizationSettings)) as LocalizationSettings;
 			}
 		}
 	}

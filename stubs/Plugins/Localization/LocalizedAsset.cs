@@ -23,21 +23,17 @@ namespace GameToolkit.Localization
 		public LocaleItem() { }
 		public LocaleItem(SystemLanguage language, T value) { Language = language; m_Value = value; }
 
-		public T Value { get { return m_Value; } set { m_Value = value; } }
 		public override object ObjectValue { get { return m_Value; } set { m_Value = (T)value; } }
 	}
 
 	public abstract class LocalizedAssetBase : ScriptableObject
 	{
 		public abstract LocaleItemBase[] LocaleItems { get; }
-		public abstract Type ValueType { get; }
 	}
 
 	public abstract class LocalizedAsset<T> : LocalizedAssetBase where T : class
 	{
 		LocaleItemBase[] assigned;
-
-		public override Type ValueType { get { return typeof(T); } }
 
 		// gives the asset its items in code (the scene builder's stand-in for the serialized items)
 		public void SetLocaleItems(params LocaleItem<T>[] items) { assigned = items; }

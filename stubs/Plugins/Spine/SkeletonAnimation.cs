@@ -1,5 +1,5 @@
 // Stands in for spine-unity's SkeletonRenderer and SkeletonAnimation: a component holding a skeleton and an
-// animation state whose tracks advance each frame by the scaled frame time times timeScale.
+// animation state.
 using UnityEngine;
 
 namespace Spine.Unity
@@ -8,12 +8,6 @@ namespace Spine.Unity
 	{
 		public string initialSkinName;
 		public Skeleton skeleton = new Skeleton();
-
-		protected virtual void Awake()
-		{
-			if (skeleton.Skin == null && !string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default")
-				skeleton.SetSkin(initialSkinName);
-		}
 
 		public virtual void ClearState() { skeleton.SetToSetupPose(); }
 	}
@@ -28,7 +22,5 @@ namespace Spine.Unity
 			base.ClearState();
 			state.ClearTracks();
 		}
-
-		protected virtual void Update() { state.Update(Time.deltaTime * timeScale); }
 	}
 }

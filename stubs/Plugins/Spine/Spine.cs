@@ -21,15 +21,13 @@ namespace Spine
 
 	public class Animation
 	{
-		public string Name { get; private set; }
 		public float Duration { get; private set; }
-		public Animation(string name, float duration) { Name = name; Duration = duration; }
+		public Animation(float duration) { Duration = duration; }
 	}
 
 	public class TrackEntry
 	{
 		public Animation Animation { get; internal set; }
-		public bool Loop { get; internal set; }
 		public float TrackTime { get; set; }
 		public float AnimationEnd { get; set; }
 	}
@@ -39,29 +37,23 @@ namespace Spine
 		public const float DefaultDuration = 1f;
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
-		TrackEntry set(int trackIndex, Animation anim, bool loop)
+		TrackEntry set(int trackIndex, Animation anim)
 		{
 			while (tracks.Count <= trackIndex) tracks.Add(null);
-			return tracks[trackIndex] = new TrackEntry { Animation = anim, Loop = loop, AnimationEnd = anim.Duration };
+			return tracks[trackIndex] = new TrackEntry { Animation = anim, AnimationEnd = anim.Duration };
 		}
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			return set(trackIndex, new Animation(animationName, DefaultDuration), loop);
+			return set(trackIndex, new Animation(DefaultDuration));
 		}
 
 		public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration)
 		{
-			return set(trackIndex, new Animation("<empty>", 0f), false);
+			return set(trackIndex, new Animation(0f));
 		}
 
 
 		public void ClearTracks() { tracks.Clear(); }
-
-		public void Update(float delta)
-		{
-			foreach (TrackEntry e in tracks)
-				if (e != null) e.TrackTime += delta;
-		}
 	}
 }
