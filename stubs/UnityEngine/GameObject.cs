@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_asset;
 		internal int m_layer;
-		internal string m_tag = "Untagged";
 
 		public GameObject() : this("New Game Object", true) { }
 		public GameObject(string name) : this(name, true) { }
@@ -30,7 +29,6 @@ namespace UnityEngine
 		internal bool activeChain => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeChain);
 		public bool activeInHierarchy => !m_asset && !m_destroyed && activeChain;
 		public int layer { get => m_layer; set => m_layer = value; }
-		public string tag { get => m_tag; set => m_tag = value; }
 
 		public void SetActive(bool value)
 		{

@@ -102,7 +102,6 @@ namespace UnityEngine
 			var go = new GameObject(src.m_name, true);
 			go.m_activeSelf = parent == null ? false : src.m_activeSelf;
 			go.m_layer = src.m_layer;
-			go.m_tag = src.m_tag;
 			map[src] = go;
 			Transform s = src.transform, t = go.transform;
 			map[s] = t;
