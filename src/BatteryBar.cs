@@ -15,6 +15,7 @@ public class BatteryBar : CoinsBar
 	public Transform unlockedPos;
 	public UIPanel hintPanel;
 	protected float lastUpdateTime;
+	protected Coroutine hideHintCoroutine;
 
 	public void setValue(int val, int price, bool canUpgr, bool showHin = false)
 	{
@@ -49,8 +50,11 @@ public class BatteryBar : CoinsBar
 	public void showHint()
 	{
 		hintPanel.BringIn();
-		// The hint dismisses itself after 5.5 s even if hideHint was already called.
-		StartCoroutine(scheduledHideHint(5.5f));
+		// The hint dismisses itself 5.5 s after the latest showHint, even if hideHint was already
+		// called.
+		if (hideHintCoroutine != null)
+			StopCoroutine(hideHintCoroutine);
+		hideHintCoroutine = StartCoroutine(scheduledHideHint(5.5f));
 	}
 
 	public void hideHint()

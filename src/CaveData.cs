@@ -28,7 +28,7 @@ public class CaveData : MonoBehaviour
 		finished = false;
 
 		// X varies by up to maxStartDiffX either side: with 3, the offset is -3 to +3.
-		startIndexX = startIndX + (int)(Random.value * 2f * maxStartDiffX + 1f) - maxStartDiffX;
+		startIndexX = startIndX + Mathf.Min((int)(Random.value * (2f * maxStartDiffX + 1f)), 2 * maxStartDiffX) - maxStartDiffX;
 		// Y is always 1 to maxStartDiffY rows below the given row, never the same row.
 		startIndexY = startIndY + (int)(Random.value * maxStartDiffY + 1);
 

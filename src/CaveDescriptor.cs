@@ -68,6 +68,6 @@ public class CaveDescriptor : MonoBehaviour
 
 	public bool hasEnded()
 	{
-		return rows >= repeat;
+		return rows > repeat;
 	}
 }

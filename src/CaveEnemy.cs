@@ -38,9 +38,9 @@ public class CaveEnemy : MonoBehaviour
 			this.waypoints.Add(dests[i].transform.position + enemyDelta);
 		}
 
-		// Start index is between 0 and Count-2, so a next waypoint exists whenever there are at
-		// least two.
-		destWayPoint = (int)(Random.value * (dests.Count - 1));
+		// Start index is between 0 and Count-2 (capped, since Random.value can return 1), so a
+		// next waypoint exists whenever there are at least two.
+		destWayPoint = Mathf.Min((int)(Random.value * (dests.Count - 1)), Mathf.Max(dests.Count - 2, 0));
 
 		transform.position = waypoints[destWayPoint];
 

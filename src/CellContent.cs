@@ -18,8 +18,7 @@ public class CellContent : DiggableObject
 
     public virtual void init(int type, bool topR)
     {
-		// The topR argument is not used here; the visualizer gets the topRow field.
-		vizualizer.init (type, topRow);
+		vizualizer.init (type, topR);
         // Dig progress restarts because pooled contents are reused from a previous cell.
         currentDigSteps = 0;
     }

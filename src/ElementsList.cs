@@ -78,9 +78,7 @@ public class ElementsList : ScrolledObject
 
             ShopElement bkgr_pl = currGO.GetComponent<ShopElement>();
 
-            // The selected player's id is compared with its position in the unsorted list, so a
-            // character is marked selected only when the two happen to agree.
-            bool isSelected = (elems[i].playerId == selectedIndex) ? true : false;
+            bool isSelected = (elems[i].playerId == selectedId) ? true : false;
             // The pack element is shown as unlocked so it is drawn in colour rather than
             // grayscale.
             bkgr_pl.init(elems[i], playerVals.isCharacterUnlocked(elems[i].playerId) || elems[i].popularity == ElementPopularity.PACK, isSelected, i);
@@ -281,6 +279,10 @@ public class ElementsList : ScrolledObject
         {
             unlAll = elements[unlockAllPos];
             elements.RemoveAt(unlockAllPos);
+            // The elements after the pack close its slot, and the row's scroll range shrinks by it.
+            for (int i = unlockAllPos; i < elements.Count; i++)
+                elements[i].transform.localPosition -= rightDelta;
+            minPos.localPosition += rightDelta;
             scrollTo(elements[0], true);
             // Destroyed only after removal from the list so no later loop touches it.
             Destroy(unlAll.gameObject);

@@ -21,19 +21,23 @@ public class EmotsSequence : GameScreen
 	{
 		base.show();
 		skipped = false;
-		// The first cloud waits its own timeout, and each later one waits the sum of the timeouts
-		// before it. With 0.3 s each, they appear at 0.3, 0.6, 0.9 s.
-		float currTimeout = emots[0].getShowTimeout();
+		// Each cloud waits its own timeout after the one before it. With 0.3 s each, they appear
+		// at 0.3, 0.6, 0.9 s.
+		float currTimeout = 0;
 		Vector3 currPos = firstPosition.position;
 
+		// Clones of an earlier show are destroyed before new ones are made.
+		if (spawned != null)
+			for (int i = 0; i < spawned.Count; i++)
+				Destroy(spawned[i].gameObject);
 		spawned = new List<CloudObject>();
 
 		for (int i = 0; i < emots.Count; i++)
 		{
+			currTimeout += emots[i].getShowTimeout();
 			StartCoroutine(scheduledShowEmot(emots[i], currPos, currTimeout));
 			// Each item's position is offset from the previous one by that item's nextObjectLoc.
 			currPos += emots[i].nextObjectLoc.localPosition;
-			currTimeout += emots[i].getShowTimeout();
 		}
 	}
 
@@ -48,7 +52,7 @@ public class EmotsSequence : GameScreen
 		// A skipped sequence still lets pending coroutines finish, but they spawn nothing.
 		if (!skipped)
 		{
-			// Clones are made each show and only hidden, not destroyed, in hide.
+			// Clones are made each show and only hidden in hide; the next show destroys them.
 			GameObject obj2 = Instantiate(obj.gameObject, pos, Quaternion.identity) as GameObject;
 			if (guiSequence)
 			{

@@ -82,12 +82,12 @@ public class GUIController : MonoBehaviour {
 
 		//ios set here
 		for(int i = 0; i < iosElements.Length; i++) {
-			iosElements[i].SetActive(!iphone);
+			iosElements[i].SetActive(iphone);
 		}
 
 		//android set here
 		for(int i = 0; i < androidElements.Length; i++) {
-			androidElements[i].SetActive(iphone);
+			androidElements[i].SetActive(!iphone);
 		}
 	}
 
@@ -188,8 +188,9 @@ public class GUIController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The old screen is hidden and prevScreen recorded only when the type actually changes. Asking
-	/// for the current screen again just calls show() on it once more and leaves prevScreen alone.
+	/// The old screen is hidden and prevScreen recorded only when the type actually changes and the
+	/// old type is not NONE, so prevScreen always names a screen. Asking for the current screen again
+	/// just calls show() on it once more and leaves prevScreen alone.
 	/// </summary>
 	public void showScreen( GUIScreen screen ) {
 
@@ -198,8 +199,8 @@ public class GUIController : MonoBehaviour {
 				// screens is indexed by the GUIScreen value, so it needs one slot per enum value,
 				// in enum order.
 				screens[(int)currentScreenType].hide();
+				setPrevScreen();
 			}
-			setPrevScreen();
 		}
 
 		currentScreenType = screen;

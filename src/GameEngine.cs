@@ -1818,7 +1818,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		int res = 0;
 		for (int i = 0; i < this.park.buildings.Count; i++)
 		{
-			if (this.park.buildings[i].isUnlocked())
+			if (this.park.buildings[i] != null && this.park.buildings[i].isUnlocked())
 			{
 				res ++;
 			}

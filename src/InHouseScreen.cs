@@ -19,6 +19,8 @@ public class InHouseScreen : GameScreen {
 	}
 
 	public override void hide() {
+		// Buttons still waiting to appear stay hidden.
+		StopAllCoroutines();
 		base.hide();
 		for(int i = 0; i < buttons.Length; i++) {
 			buttons[i].hide();

@@ -14,6 +14,8 @@ public class MovingObject : MonoBehaviour {
 	void Awake () {
 		stTr = firstTransform;
 		destTr = secondTransform;
+		// The first leg goes from first to second, so the flag starts in that direction.
+		goUp = true;
 	}
 
 	

@@ -77,14 +77,14 @@ public class MultitouchSwipeInputHandler : MonoBehaviour {
 					touches[0].currentState = MultiSwipeState.PRESSED;
 					currentFingers = 1;
 				} else if(currentFingers == 1) {
-					// Takes every slot still in NONE, so when both slots are free the second
-					// finger fills both.
+					// Takes the first slot still in NONE.
 					for(k = 0; k < touches.Length; k++) {
 						if(touches[k].currentState == MultiSwipeState.NONE) {
 							touches[k].startPos = Input.touches[i].position;
 							touches[k].fingerId = Input.touches[i].fingerId;
 							touches[k].currentState = MultiSwipeState.PRESSED;
 							currentFingers = 2;
+							break;
 						}
 					} 
 				}
@@ -166,6 +166,7 @@ public class MultitouchSwipeInputHandler : MonoBehaviour {
 		// Clears all tracking as well, so a touch that began before the block can never count as a
 		// swipe.
 		blocked = true;
+		lastBlockTime = Time.time;
 		Debug.Log("Blocking swipe " + Time.time);
 		for (int i = 0; i < touches.Length; i++) {
 			touches[i].currentState = MultiSwipeState.NONE;

@@ -113,7 +113,7 @@ public class Park : MonoBehaviour {
         allBuilds = new List<Transform>();
         for (int i = 0; i < buildings.Count; i++) {
             // Only owned treasures go into allBuilds; they are not activated here.
-            if (GameEngine.instance.playerVals.getOwnedTreasures(buildings[i].treasureId) != 0) {
+            if (buildings[i] != null && GameEngine.instance.playerVals.getOwnedTreasures(buildings[i].treasureId) != 0) {
                 loadBuilding(i);
             }
         }
@@ -127,7 +127,8 @@ public class Park : MonoBehaviour {
         if (!buildingsDict.ContainsKey(buildings[i].treasureId)) {
             buildingsDict.Add(buildings[i].treasureId, buildings[i]);
         }
-        allBuilds.Add(buildings[i].transform);
+        if (!allBuilds.Contains(buildings[i].transform))
+            allBuilds.Add(buildings[i].transform);
     }
 
     public Transform getFirstBuilding() {
@@ -269,16 +270,18 @@ public class Park : MonoBehaviour {
 
     public void showAllBuildings() {
         for (int i = 0; i < buildings.Count; i++) {
-            loadBuilding(i);
-            // Shows every building at level 0 with counter 1.
-            showBuilding(buildings[i].treasureId, 0, 1);
+            if (buildings[i] != null) {
+                loadBuilding(i);
+                // Shows every building at level 0 with counter 1.
+                showBuilding(buildings[i].treasureId, 0, 1);
+            }
         }
     }
 
     public void updateTreasuresTimes(float timeFromQuit) {
         PlayerVals pv = GameEngine.instance.playerVals;
         for (int i = 0; i < buildings.Count; i++) {
-            if (pv.getOwnedTreasures(buildings[i].treasureId) > 0 || pv.allTreasures) {
+            if (buildings[i] != null && (pv.getOwnedTreasures(buildings[i].treasureId) > 0 || pv.allTreasures)) {
                 if (buildings[i] != null) {
                     float remTime = pv.getTreasureRemainingTime(buildings[i].treasureId);
                     // Offline time is subtracted and the remainder clamped to 0, so a long absence
@@ -306,13 +309,13 @@ public class Park : MonoBehaviour {
     public void showBuilding(int treasureId, int level, int upgradeCounter) {
         // treasureId is used both as a list index and as a dictionary key, so ids must match list
         // positions.
-        if (buildings[treasureId] == null) {
+        if (buildings[treasureId] != null) {
             loadBuilding(treasureId);
         }
         if (buildingsDict.ContainsKey(treasureId)) {
             buildingsDict[treasureId].showLevel(level, upgradeCounter);
-            // The first show activates the building and adds it to allBuilds unless init already
-            // did; repeated calls only update its level.
+            // The first show activates the building and adds it to allBuilds unless it is already
+            // listed; repeated calls only update its level.
             if (!buildingsDict[treasureId].gameObject.activeInHierarchy) {
                 Debug.Log("Showing building: " + treasureId);
                 buildingsDict[treasureId].gameObject.SetActive(true);

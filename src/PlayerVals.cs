@@ -330,7 +330,7 @@ public class PlayerVals : MonoBehaviour
     /// </summary>
     public double getTimeDiffFromLastQuit()
     {
-        DateTime currentTime = System.DateTime.Now;
+        DateTime currentTime = System.DateTime.UtcNow;
 
         long sum = (ObscuredLong)getValue(ValueType.QUIT_TIME);
 

@@ -25,9 +25,10 @@ public class ScaledObject : MonoBehaviour {
 
         if(randomStart)
         {
-            // Random start picks a point between min and max scale, so several copies do not pulse
-            // in step.
-            transform.localScale = startScale + (destScale - startScale) * Random.value;
+            // Random start picks a point of the first swing between min and max scale, so several
+            // copies do not pulse in step.
+            scaleTime = Random.value;
+            transform.localScale = startScale + (destScale - startScale) * scaleTime;
         }
         else
         {

@@ -107,8 +107,8 @@ public class SoundBank : MonoBehaviour {
     }
 
     /// <summary>
-    /// Draws each clip once from the remaining pool, giving a random order with no repeats;
-    /// Random.value below 1 keeps the index in range.
+    /// Draws each clip once from the remaining pool, giving a random order with no repeats; the
+    /// index is capped because Random.value can return 1.
     /// </summary>
     protected void reinitRandom()
     {
@@ -124,7 +124,7 @@ public class SoundBank : MonoBehaviour {
 
         while (listIndexes.Count > 0)
         {
-            int ind = (int)(Random.value * listIndexes.Count);
+            int ind = Mathf.Min((int)(Random.value * listIndexes.Count), listIndexes.Count - 1);
 
             AudioClip clipAdd = listIndexes[ind];
 

@@ -213,9 +213,7 @@ public class StoredFloat : StoredValue
         }
         else
         {
-            // The default is cast to int first, so any fractional part of a float default is
-            // dropped.
-            value = (ObscuredFloat)ObscuredPrefs.GetFloat(storeKey, (int)val);
+            value = (ObscuredFloat)ObscuredPrefs.GetFloat(storeKey, (float)val);
         }
     }
 

@@ -127,9 +127,15 @@ public class TerrainGenerator:MonoBehaviour
         int skippedRows=0;
         while(num>0 && currentRowSequence<rowSequences.Length)
         {
-            skippedRows+=rowSequences[currentRowSequence].skipRows(num);
-            num-=skippedRows;
-            currentRowSequence++;
+            int skipped=rowSequences[currentRowSequence].skipRows(num);
+            skippedRows+=skipped;
+            num-=skipped;
+            // A finished sequence hands over as in getNextRows: wrapped and initialised.
+            if(rowSequences[currentRowSequence].hasFinished())
+            {
+                currentRowSequence=(currentRowSequence+1)%rowSequences.Length;
+                rowSequences[currentRowSequence].init();
+            }
         }
         return skippedRows;
     }

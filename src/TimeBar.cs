@@ -34,11 +34,13 @@ public class TimeBar : ValueBar
 				redBar.SetColor(cl);
 
 				cl = Color.Lerp(destEmitterColor, emitterColor, factor);
-				emitter.startColor = cl;
+				if (emitter != null)
+					emitter.startColor = cl;
 			}
 			else
 			{
-                emitter.startColor = emitterColor;
+                if (emitter != null)
+                    emitter.startColor = emitterColor;
                 redBar.SetColor(trans);
 			}
 		}

@@ -65,18 +65,18 @@ public class Tourist : MonoBehaviour {
         List<string> copy = new List<string>();
         copy.AddRange(skinNames);
         while (copy.Count > 0) {
-            int i = (int)(Random.value * copy.Count);
+            int i = Mathf.Min((int)(Random.value * copy.Count), copy.Count - 1);
             randomedSkins.Add(copy[i]);
             copy.RemoveAt(i);
         }
     }
 
     protected void setRandomSkin() {
-        // Random.value can return 1, which would make index equal to Count and go out of range.
-        int index = (int)(Random.value * randomedSkins.Count);
+        // Random.value can return 1, so the index is capped to stay below Count.
+        int index = Mathf.Min((int)(Random.value * randomedSkins.Count), randomedSkins.Count - 1);
         // The skin name is a base name plus a number from 1 to skinNumber, e.g. base "z" with 8
         // gives "z1" to "z8".
-        string randomSkin = randomedSkins[index] + ((int)(Random.value * skinNumber + 1));
+        string randomSkin = randomedSkins[index] + Mathf.Min((int)(Random.value * skinNumber + 1), skinNumber);
         // Removing the base name means no two tourists share one until the list runs out and is
         // reshuffled.
         randomedSkins.RemoveAt(index);

@@ -310,7 +310,7 @@ public class TreasureBuilding : MonoBehaviour {
     public Vector3 getRandomTourist() {
         if(touristsList != null && touristsList.Count > 0) {
             // With no tourists present the daily income position is used instead.
-            int i = (int)(touristsList.Count * UnityEngine.Random.value);
+            int i = Mathf.Min((int)(touristsList.Count * UnityEngine.Random.value), touristsList.Count - 1);
             return touristsList[i].transform.position;
         }
         return dailyIncomePosition.position;

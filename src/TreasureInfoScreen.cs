@@ -23,9 +23,10 @@ public class TreasureInfoScreen : GameScreen {
 
     protected int levToSet;
     protected TreasureBuilding tbuild;
+    protected System.EventHandler<LocaleChangedEventArgs> localeChanged;
 
     void Awake() {
-        Localization.Instance.LocaleChanged += (sender, e) => {
+        Localization.Instance.LocaleChanged += localeChanged = (sender, e) => {
             // Levels below 3 have a next level to name; at 3 the labels are left as set by init.
             if (levToSet < 3) {
                 toLev.setLocalizedText(toLevelLocalized.Value + " " + levelLocalized.Value + " " + (levToSet + 1));
@@ -35,6 +36,10 @@ public class TreasureInfoScreen : GameScreen {
                 treasureName.setLocalizedText(tbuild.treasureLocalizedName.Value);
             }
         };
+    }
+
+    void OnDestroy() {
+        Localization.Instance.LocaleChanged -= localeChanged;
     }
 
     public void init(TreasureBuilding treasure) {

@@ -9,6 +9,7 @@ public class WarningScreen : GameScreen
 	public Color redColor;
 	public WarningType currentType;
 	public LocalizedText[] warnings;
+	protected Coroutine hideCoroutine;
 
 	public void showWarning(WarningType type, float timeout, bool red = false)
 	{
@@ -28,9 +29,12 @@ public class WarningScreen : GameScreen
 
 		show();
 
-		// A timeout of zero or less leaves the warning up until hidden elsewhere.
+		// A timeout of zero or less leaves the warning up until hidden elsewhere. An earlier
+		// warning's pending hide is dropped so it cannot hide this one.
+		if (hideCoroutine != null)
+			StopCoroutine(hideCoroutine);
 		if (timeout > 0)
-			StartCoroutine(scheduledHide(timeout));
+			hideCoroutine = StartCoroutine(scheduledHide(timeout));
 	}
 
 	protected IEnumerator scheduledHide(float t)

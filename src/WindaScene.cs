@@ -21,6 +21,9 @@ public class WindaScene : TimedCutScene {
 		
 		
 		ShopPlayer playerswithkitty = gameEngine.getCurrentPlayerData();
+		// The copy from an earlier start goes before a fresh one is made.
+		if (currentPlayer != null)
+			Destroy(currentPlayer);
 
 		// The copy takes its position, parent and scale from playerPosition.
 		GameObject playerObject = Instantiate(playerswithkitty.playablePlayer.gameObject) as GameObject;

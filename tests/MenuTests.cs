@@ -84,11 +84,20 @@ public class MenuTests {
 			g.Quit();
 			Assert.Contains("MONEY\t5\n", g.Prefs);
 		}
-		using (TestGame g = new TestGame(same)) {
-			g.Run("wait 0.1");
-			Assert.Contains("bagValue: 5\n", g.Look());
-			g.Run("press scrollRight", "wait 0.5", "press getCoinFromTreasure", "wait 0.5");
-			Assert.Contains("totalCoins: 5\ndailyIncome: 0\n", g.Look());
+		// The time away is the same on a device three hours behind UTC.
+		string zone = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", "Etc/GMT+3");
+		TimeZoneInfo.ClearCachedData();
+		try {
+			using (TestGame g = new TestGame(same)) {
+				g.Run("wait 0.1");
+				Assert.Contains("bagValue: 5\n", g.Look());
+				g.Run("press scrollRight", "wait 0.5", "press getCoinFromTreasure", "wait 0.5");
+				Assert.Contains("totalCoins: 5\ndailyIncome: 0\n", g.Look());
+			}
+		} finally {
+			System.Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
 		}
 	}
 
@@ -103,6 +112,20 @@ public class MenuTests {
 			Assert.StartsWith("screen: START\n", g.Look());
 			g.Quit();
 			Assert.Contains("SELECTED_CHARACTER\t1\n", g.Prefs);
+		}
+	}
+
+	[Fact]
+	public void ShopCentersTheSelectedHeroWhateverItsPlace() {
+		using (TestGame g = new TestGame(Saved(0, p => { p.unlockPlayer(2); p.setSelectedCharacter(2); }))) {
+			g.Run("wait 1", "press openShop", "wait 0.5");
+			// The heroes in another order than their ids.
+			List<ShopPlayer> heroes = new List<ShopPlayer>(GameEngine.instance.playerPrefabs);
+			heroes.Reverse();
+			ShopScreen shop = GameEngine.instance.guiController.shop;
+			shop.init(2, heroes);
+			Assert.Equal(2, shop.list.getFocused().getPlayer().playerId);
+			Assert.True(shop.list.getFocused().isSelected());
 		}
 	}
 

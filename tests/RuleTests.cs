@@ -44,6 +44,21 @@ public class RuleTests {
 		}
 	}
 
+	[Fact]
+	public void SkippedRowsSpanSequencesAndGenerationGoesOn() {
+		using (TestGame g = new TestGame()) {
+			TerrainGenerator t = GameEngine.instance.getCurrentEnvironment().worlds[1].terrainGenerator;
+			int initial;
+			t.init(5, 0, out initial, 1, 0);
+			// World 1 opens with two rows, then GROUND GOLD GROUND ENERGY: three skipped rows leave GOLD next.
+			Assert.Equal(3, t.skipRows(3));
+			Assert.All(Types(t.getNextRows(1, true, new List<TerrainRow>())[0]), c => Assert.Equal(T.GOLD, c));
+			// Skipping past the last sequence starts over, as generation does.
+			Assert.Equal(100, t.skipRows(100));
+			Assert.Single(t.getNextRows(1, true, new List<TerrainRow>()));
+		}
+	}
+
 	static bool Kills(T t) { return t == T.DEATH || t == T.STONE; }
 
 	[Fact]

@@ -97,7 +97,10 @@ public class RunTests {
 			Assert.Contains("treasureSign: TREASURE BELOW\n", g.Look());
 			Assert.Contains("Has new treasure: 0", g.Run("tap 100 600", "wait 0.2"));
 			Assert.Contains("warning: NEW CHEST!\n", g.Look());
-			g.Run("tap 600 600", "wait 0.2", "tap 600 600", "wait 0.2", "tap 100 600", "wait 2", "press hideContinue", "wait 1");
+			// The chest message's timed hide leaves the checkpoint message that follows it up.
+			g.Run("tap 600 600", "wait 0.2", "tap 600 600", "wait 1.8");
+			Assert.Contains("warning: CHECKPOINT REACHED!\n", g.Look());
+			g.Run("tap 100 600", "wait 2", "press hideContinue", "wait 1");
 			Assert.Contains("chests: +1\n", g.Look());
 			g.Quit();
 			Assert.Contains("CHESTS\t0\n", g.Prefs);

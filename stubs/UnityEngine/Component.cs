@@ -116,6 +116,7 @@ namespace UnityEngine
 			c.step();
 			return c;
 		}
+		public void StopCoroutine(Coroutine routine) { if (routine.owner == (object)this) routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Scene.coroutines) if (c.owner == (object)this) c.done = true; }
 
 		public void Invoke(string methodName, float time) => addInvoke(methodName, time, -1);
