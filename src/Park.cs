@@ -281,8 +281,8 @@ public class Park : MonoBehaviour {
     public void updateTreasuresTimes(float timeFromQuit) {
         PlayerVals pv = GameEngine.instance.playerVals;
         for (int i = 0; i < buildings.Count; i++) {
-            if (buildings[i] != null && (pv.getOwnedTreasures(buildings[i].treasureId) > 0 || pv.allTreasures)) {
-                if (buildings[i] != null) {
+            if (buildings[i] != null) {
+                if (pv.getOwnedTreasures(buildings[i].treasureId) > 0 || pv.allTreasures) {
                     float remTime = pv.getTreasureRemainingTime(buildings[i].treasureId);
                     // Offline time is subtracted and the remainder clamped to 0, so a long absence
                     // leaves every timer finished.
