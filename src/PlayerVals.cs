@@ -90,21 +90,19 @@ public class PlayerVals : MonoBehaviour
             values[i].load();
         }
 
-		// Cached by fixed array position rather than ValueType, so these indices have to match the
-		// order of the values array.
-		levelData = (Dictionary<int, LevelData>)values [3].getValue ();
+		levelData = (Dictionary<int, LevelData>)values [(int)ValueType.CHECKPOINT].getValue ();
 
-        upgradesData = (Dictionary<int, int>)values[5].getValue();
+        upgradesData = (Dictionary<int, int>)values[(int)ValueType.AXE_ID].getValue();
 
-        treasuresData = (Dictionary<int, int>)values[8].getValue();
+        treasuresData = (Dictionary<int, int>)values[(int)ValueType.TREASURES].getValue();
 
-        unlockedCharacters = (List<int>)values[9].getValue();
+        unlockedCharacters = (List<int>)values[(int)ValueType.UNLOCKED_PLAYERS].getValue();
 
-        charactersBatteries = (Dictionary<int, int>)values[12].getValue();
+        charactersBatteries = (Dictionary<int, int>)values[(int)ValueType.CHARACTERS_BATTERIES].getValue();
 
-        treasureTimes = (Dictionary<int, float>)values[23].getValue();
+        treasureTimes = (Dictionary<int, float>)values[(int)ValueType.TREASURE_TIMES].getValue();
 
-        chestsData = (List<int>)values[14].getValue();
+        chestsData = (List<int>)values[(int)ValueType.CHESTS].getValue();
 
         adsRemoved = ((ObscuredInt)getValue(ValueType.ADS_REMOVED)) == 1 ? true : false;
 
@@ -332,9 +330,9 @@ public class PlayerVals : MonoBehaviour
     {
         DateTime currentTime = System.DateTime.UtcNow;
 
-        long sum = (ObscuredLong)getValue(ValueType.QUIT_TIME);
+        long quitFileTime = (ObscuredLong)getValue(ValueType.QUIT_TIME);
 
-        DateTime previousTime = DateTime.FromFileTimeUtc(sum);
+        DateTime previousTime = DateTime.FromFileTimeUtc(quitFileTime);
 
         return currentTime.Subtract(previousTime).TotalSeconds;
     }
@@ -474,8 +472,6 @@ public class PlayerVals : MonoBehaviour
     public void saveUnlockedCheckpoints()
     {
         values[(int)ValueType.CHECKPOINT].save();
-
-        Dictionary<int, int> dict = getLevelDictionary(levelData);
     }
 
     Dictionary<int, int> getLevelDictionary(Dictionary<int, LevelData> lev)
@@ -512,7 +508,7 @@ public class PlayerVals : MonoBehaviour
     public bool isOnInitialLevel()
     {
         // Both the starting world and checkpoint must be zero.
-        return (ObscuredInt)startWorldIndex==0 && (ObscuredInt)startingCheckpoint==0;
+        return startWorldIndex==0 && startingCheckpoint==0;
     }
 
     /// <summary>
@@ -602,7 +598,7 @@ public class PlayerVals : MonoBehaviour
 
         int lev = 0;
 
-        int checkpointNumber = 0;
+        int digsInLevel = 0;
 
         int totalWorldProgress = 1000;
 
@@ -618,11 +614,11 @@ public class PlayerVals : MonoBehaviour
 
                 int prevVal = i>0 ? levelProgress[i-1] : 0;
 
-                checkpointNumber = prog - prevVal;
+                digsInLevel = prog - prevVal;
 
                 totalWorldProgress = levelProgress[i] - prevVal;
 
-                progFactor = ((float)checkpointNumber) / ((float)totalWorldProgress);
+                progFactor = ((float)digsInLevel) / ((float)totalWorldProgress);
 
 
                 break;
@@ -647,9 +643,9 @@ public class PlayerVals : MonoBehaviour
                 {
                     lev = (baseLevel + 2);
 
-                    checkpointNumber = prog - prevProgVal;
+                    digsInLevel = prog - prevProgVal;
 
-                    progFactor = ((float)checkpointNumber) / ((float)totalWorldProgress);
+                    progFactor = ((float)digsInLevel) / ((float)totalWorldProgress);
 
                     foundLevel = true; break;
                 }

@@ -39,34 +39,34 @@ public class StoredFloatDictionary : StoredValue
 {
     protected Dictionary<int, float> data;
 
-    protected string sep = "|";
-    protected string sep2 = ":";
+    protected string entrySep = "|";
+    protected string pairSep = ":";
 
     /// <summary>
     /// A malformed or duplicate entry makes the parse or Add throw and aborts the load.
     /// </summary>
     public override void load(object val)
     {
-        string val2 = ObscuredPrefs.GetString(storeKey);
+        string stored = ObscuredPrefs.GetString(storeKey);
 
         data = new Dictionary<int, float>();
 
-        char[] sepArr = sep2.ToCharArray();
+        char[] sepArr = pairSep.ToCharArray();
 
-        if (val2 != null && val2!=string.Empty)
+        if (stored != null && stored!=string.Empty)
         {
-            string[] arr = val2.Split(sep.ToCharArray());
+            string[] entries = stored.Split(entrySep.ToCharArray());
 
-            for (int i = 0; i < arr.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] arr2 = arr[i].Split(sepArr);
+                string[] pair = entries[i].Split(sepArr);
 
-                int key = int.Parse(arr2[0]);
+                int key = int.Parse(pair[0]);
                 // Parsed with the current culture, matching the culture used when the value was
                 // written by ToString.
-                float val3 = float.Parse(arr2[1]);
+                float entryValue = float.Parse(pair[1]);
 
-                data.Add(key, val3);
+                data.Add(key, entryValue);
             }
         }        
     }
@@ -87,8 +87,6 @@ public class StoredFloatDictionary : StoredValue
     {
         Dictionary<int, float>.Enumerator e = data.GetEnumerator();
 
-        string res = string.Empty;
-
         StringBuilder sb = new StringBuilder();
 
         int count = 0;
@@ -97,7 +95,7 @@ public class StoredFloatDictionary : StoredValue
         {
             sb.Append(e.Current.Key.ToString());
 
-            sb.Append(sep2);
+            sb.Append(pairSep);
 
             sb.Append(e.Current.Value.ToString());
 
@@ -106,7 +104,7 @@ public class StoredFloatDictionary : StoredValue
             if (count < data.Keys.Count - 1)
             {
                 count++;
-                sb.Append(sep);
+                sb.Append(entrySep);
             }
         }
 
@@ -125,29 +123,29 @@ public class StoredIntDictionary : StoredValue
 {
     protected Dictionary<int, int> data;
 
-    protected string sep = "|";
-    protected string sep2 = ":";
+    protected string entrySep = "|";
+    protected string pairSep = ":";
     
     public override void load(object val)
     {
-        string val2 = ObscuredPrefs.GetString(storeKey);
+        string stored = ObscuredPrefs.GetString(storeKey);
 
         data = new Dictionary<int, int>();
 
-        char[] sepArr = sep2.ToCharArray();
+        char[] sepArr = pairSep.ToCharArray();
 
-        if (val2 != null && val2 != string.Empty)
+        if (stored != null && stored != string.Empty)
         {
-            string[] arr = val2.Split(sep.ToCharArray());
+            string[] entries = stored.Split(entrySep.ToCharArray());
 
-            for (int i = 0; i < arr.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] arr2 = arr[i].Split(sepArr);
+                string[] pair = entries[i].Split(sepArr);
 
-                int key = int.Parse(arr2[0]);
-                int val3 = int.Parse(arr2[1]);
+                int key = int.Parse(pair[0]);
+                int entryValue = int.Parse(pair[1]);
 
-                data.Add(key, val3);
+                data.Add(key, entryValue);
             }
         }
     }
@@ -168,8 +166,6 @@ public class StoredIntDictionary : StoredValue
     {
         Dictionary<int, int>.Enumerator e = data.GetEnumerator();
 
-        string res = string.Empty;
-
         StringBuilder sb = new StringBuilder();
 
         int count = 0;
@@ -178,14 +174,14 @@ public class StoredIntDictionary : StoredValue
         {
             sb.Append(e.Current.Key.ToString());
 
-            sb.Append(sep2);
+            sb.Append(pairSep);
 
             sb.Append(e.Current.Value.ToString());
 
             if (count < data.Keys.Count - 1)
             {
                 count++;
-                sb.Append(sep);
+                sb.Append(entrySep);
             }
         }
 
@@ -275,21 +271,21 @@ public class StoredIntList : StoredValue
 {
     protected List<int> data;
 
-    protected string sep = "|";
+    protected string entrySep = "|";
 
     public override void load(object val = null)
     {
-        string val2 = ObscuredPrefs.GetString(storeKey);
+        string stored = ObscuredPrefs.GetString(storeKey);
 
         data = new List<int>();
 
-        if (val2 != null && val2 != string.Empty)
+        if (stored != null && stored != string.Empty)
         {
-            string[] arr = val2.Split(sep.ToCharArray());
+            string[] entries = stored.Split(entrySep.ToCharArray());
 
-            for (int i = 0; i < arr.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                data.Add(int.Parse(arr[i]));
+                data.Add(int.Parse(entries[i]));
             }
         }
     }
@@ -308,7 +304,7 @@ public class StoredIntList : StoredValue
 
     public override void save()
     {
-        ObscuredPrefs.SetString(storeKey, string.Join(sep, data));
+        ObscuredPrefs.SetString(storeKey, string.Join(entrySep, data));
 
         ObscuredPrefs.Save();
     }
@@ -322,31 +318,31 @@ public class StoredLevelData : StoredValue
 {
     protected Dictionary<int, LevelData> data;
 
-    protected string sep = "|";
-    protected string sep2 = ":";
-    protected string sep3 = ",";
+    protected string entrySep = "|";
+    protected string pairSep = ":";
+    protected string checkpointSep = ",";
 
     public override void load(object val = null)
     {
-        string val2 = ObscuredPrefs.GetString(storeKey);
+        string stored = ObscuredPrefs.GetString(storeKey);
 
         data = new Dictionary<int, LevelData>();
 
-        if (val2 != null && val2 != string.Empty)
+        if (stored != null && stored != string.Empty)
         {
-            string[] arr = val2.Split(sep.ToCharArray());
+            string[] entries = stored.Split(entrySep.ToCharArray());
 
-            for (int i = 0; i < arr.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] arr2 = arr[i].Split(sep2.ToCharArray());
+                string[] pair = entries[i].Split(pairSep.ToCharArray());
 
-                LevelData lev = new LevelData(int.Parse(arr2[0]));
+                LevelData lev = new LevelData(int.Parse(pair[0]));
 
-                string[] arr3 = arr2[1].Split(sep3.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] checkpoints = pair[1].Split(checkpointSep.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
-                for (int j = 0; j < arr3.Length; j++)
+                for (int j = 0; j < checkpoints.Length; j++)
                 {
-                    lev.addUnlockedCheckpoint(int.Parse(arr3[j]));
+                    lev.addUnlockedCheckpoint(int.Parse(checkpoints[j]));
                 }
 
                 data.Add(lev.level, lev);
@@ -372,10 +368,10 @@ public class StoredLevelData : StoredValue
 
         foreach (KeyValuePair<int, LevelData> e in data)
         {
-            parts.Add(e.Key + sep2 + string.Join(sep3, e.Value.consumedCheckpoints));
+            parts.Add(e.Key + pairSep + string.Join(checkpointSep, e.Value.consumedCheckpoints));
         }
 
-        ObscuredPrefs.SetString(storeKey, string.Join(sep, parts));
+        ObscuredPrefs.SetString(storeKey, string.Join(entrySep, parts));
 
         ObscuredPrefs.Save();
     }
