@@ -76,9 +76,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	protected void setPlatformElements() {
-		bool iphone = false;
-
-		iphone = true;
+		bool iphone = true;
 
 		//ios set here
 		for(int i = 0; i < iosElements.Length; i++) {
@@ -258,8 +256,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	///////////////////////////////
-	public void showTreasureInfo( int treasureId, int number ) {
-		string txt = newChestLocal;
+	public void showNewChestMessage( int treasureId, int number ) {
 		showMessage( newChestLocal.Value, 2f );
 	}
 

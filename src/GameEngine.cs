@@ -497,7 +497,6 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 	{
 		this.guiController.mapScreen.map.placeFriendScore((int)(UnityEngine.Random.value*100), "FREINDS_RECJDKSKSK");
 
-		List<FriendScore> fs = new List<FriendScore>();
 		for (int i = 0; i < 7; i++)
 		{
 			this.guiController.mapScreen.map.placeFriendScore((int)(UnityEngine.Random.value*1200), "FREINDS "+i);
@@ -1194,15 +1193,15 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		this.showMain();
 	}
 
-	public void onMove(Transform position)
+	public void onMove(Transform target)
 	{
 		if (this.shouldFollowPlayer())
 		{
-			this.followCamera.updateToPos(position.position, false);
+			this.followCamera.updateToPos(target.position, false);
 		}
 		else
 		{
-			this.followCamera.setDestX(position.position.x);
+			this.followCamera.setDestX(target.position.x);
 		}
 	}
 
@@ -1369,10 +1368,10 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 
 	/// <summary>
-	/// continuec only controls whether the end screen offers a continue. When it is false, the run
+	/// offerContinue only controls whether the end screen offers a continue. When it is false, the run
 	/// is final: the session count goes up and scores are saved and submitted.
 	/// </summary>
-	protected void handleFinalEnd(bool continuec)
+	protected void handleFinalEnd(bool offerContinue)
 	{
 		this.needRecreateHouse = true;
 		this.currentState = GameState.END;
@@ -1396,7 +1395,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 			currentEnvironment.getCoins(), prog, this.currentEnvironment.getCurrentWorldIndex(), last, next,
 			countChests,
 			countChests == 0 && !this.playerVals.hasUpgradedBattery(),
-			continuec);
+			offerContinue);
 		AnalyticsManager.reportGameOver(currentEnvironment.getStartingWorldIndex(), curScore, this.playerVals.getBestScore(), 
 			currentEnvironment.getCoins(), this.playerVals.getTotalCoins(), sessionPlays, currentEnvironment.getCurrentWorldIndex(), this.getCurrentPlayerData().playerId,
 			this.playerVals.getTreasuresNumber(), this.playerVals.getTotalDigs());
@@ -1404,7 +1403,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		
 		this.foundTreasures.Clear();
 		this.followCamera.stopTracking();	
-		if (!continuec)
+		if (!offerContinue)
 		{
 			this.sessionPlays ++;
 			this.submitScores(1f);
@@ -1610,7 +1609,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 	protected bool shouldShowUpgradeInfo()
 	{
-		return this.coinsCollected > 0 && this.playerVals.getOwnedTreasures(0) < 3;
+		return this.coinsCollected > 0 && this.playerVals.getOwnedTreasures(0) < firstLevelUpgrade;
 	}
 
 	private IEnumerator scheduledShowUpgrade(float time)
@@ -1660,16 +1659,16 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		}
 	}
 
-	private IEnumerator scheduledFlyCoin(float time, Vector3 startTr, bool castToGui = true)
+	private IEnumerator scheduledFlyCoin(float time, Vector3 startPos, bool castToGui = true)
 	{
 		yield return new WaitForSeconds(time);
-		Vector3 pos = startTr;
+		Vector3 pos = startPos;
 		if (castToGui)
 		{
 			// Converts the world position through screen space into the GUI camera's world space,
 			// so the coin starts over the building in GUI coordinates.
-			Vector3 tmp = this.followCamera.cameras[0].WorldToScreenPoint(startTr);
-			pos = this.guiController.guiCamera.ScreenToWorldPoint(tmp);
+			Vector3 screenPos = this.followCamera.cameras[0].WorldToScreenPoint(startPos);
+			pos = this.guiController.guiCamera.ScreenToWorldPoint(screenPos);
 		}
 		GameObject go = Instantiate(this.guiController.flyingCoinPrefab, pos, Quaternion.identity) as GameObject;
 		FlyingCoin fc = go.GetComponent("FlyingCoin") as FlyingCoin;
@@ -1723,10 +1722,10 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 	{
 		Vector3 pos = build != null ? build.transform.position : Vector3.zero;
 
-		bool iL = this.checkIncomesOnLeft(pos);
-		this.guiController.startScreen.showIncomeOnLeft(iL);
-		iL = this.checkIncomesOnRight(pos);
-		this.guiController.startScreen.showIncomeOnRight(iL);
+		bool hasIncome = this.checkIncomesOnLeft(pos);
+		this.guiController.startScreen.showIncomeOnLeft(hasIncome);
+		hasIncome = this.checkIncomesOnRight(pos);
+		this.guiController.startScreen.showIncomeOnRight(hasIncome);
 	}
 
 	protected bool checkIncomesOnLeft(Vector3 p)
@@ -1763,8 +1762,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		
 	public int getDailyIncome()
 	{
-		int res = this.getParkIncome();
-		return res;
+		return this.getParkIncome();
 	}
 
 	public int getLiftDiscount()
@@ -1783,8 +1781,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 	protected int getParkIncome()
 	{
-		int income = this.park.getBuildingsIncome();
-		return income;
+		return this.park.getBuildingsIncome();
 	}
 
 	public void updateTreasuresBuildings()
@@ -1861,15 +1858,15 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		{
 			if (this.needRecreateHouse)
 			{
-				bool fl = false;
+				bool focusIncomeBuilding = false;
 				// The flag is read before openTreasures, which consumes newBuildingId. This way
 				// the income building is focused only when no new building gets focus instead.
 				if (this.newBuildingId == -1)
 				{
-					fl = true;
+					focusIncomeBuilding = true;
 				}
 				this.openTreasures();
-				if (fl)
+				if (focusIncomeBuilding)
 				{
                     this.StartCoroutine(this.scheduledFocus(0.0f, build));
 				}
@@ -2003,19 +2000,19 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 
 	public void handleTreasureConsumed(int treasureId)
 	{
-		int num = this.getOwnedTreasuresNumber(treasureId);
-		if (num > 0)
+		int ownedCount = this.getOwnedTreasuresNumber(treasureId);
+		if (ownedCount > 0)
 		{
 			// When the treasure is already owned, it turns into a money chest (id -1). The chance
-			// is 0.2 + num^0.3 / 15; for example, 1 owned gives about 0.27 and 5 owned about 0.30.
+			// is 0.2 + ownedCount^0.3 / 15; for example, 1 owned gives about 0.27 and 5 owned about 0.30.
 			// From 10 owned it always becomes money.
-			if (UnityEngine.Random.value < this.moneyInChestProbability + Mathf.Pow(num, 0.3f) / 15f || num >= GameEngine.secondLevelUpgrade)
+			if (UnityEngine.Random.value < this.moneyInChestProbability + Mathf.Pow(ownedCount, 0.3f) / 15f || ownedCount >= GameEngine.secondLevelUpgrade)
 			{
 				treasureId = -1;
 			}
 		}
 		this.foundTreasures.Add(treasureId);
-		this.guiController.showTreasureInfo(treasureId, this.playerVals.getOwnedTreasures(treasureId));
+		this.guiController.showNewChestMessage(treasureId, this.playerVals.getOwnedTreasures(treasureId));
 
 		SoundEngine.getInstance().playUIClip(UIClipType.TREASURE);
 	}
@@ -2032,10 +2029,10 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		{
 			this.playerVals.saveTreasures();
 			int newOwned = this.playerVals.getOwnedTreasures(treasureId);
-			int newType = 0;
+			int newLevel = 0;
 			if (newOwned == firstLevelUpgrade)
 			{
-				newType = 1;
+				newLevel = 1;
 				if (this.newBuildingId == -1)
 				{
 					this.newBuildingId = treasureId;
@@ -2044,7 +2041,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 			}
 			if (newOwned == secondLevelUpgrade)
 			{
-				newType = 2;
+				newLevel = 2;
 				if (this.newBuildingId == -1)
 				{
 					this.newBuildingId = treasureId;
@@ -2055,7 +2052,7 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 			{
 				this.park.getBuilding(this.newBuildingId).setProduced();
 			}
-			this.park.showBuilding(treasureId, newType, newOwned);
+			this.park.showBuilding(treasureId, newLevel, newOwned);
 			int treasCount = this.playerVals.getTreasuresNumber();
 			LeaderboardsAccessor.instance.submitScore(LeaderboardType.TREASURES, (long)treasCount);
 			if (treasCount >= 1)
@@ -2534,14 +2531,14 @@ public class GameEngine : MonoBehaviour, IRateMyAppDelegate, InAppsListener
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activityJO = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject pm = activityJO.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject launchIntent = pm.Call<AndroidJavaObject>("getInstalledPackages", new object[]{0});
-		int size = launchIntent.Call<int>("size");
+		AndroidJavaObject installedPackages = pm.Call<AndroidJavaObject>("getInstalledPackages", new object[]{0});
+		int size = installedPackages.Call<int>("size");
 
 		for (int i = 0; i < size; i++)
 		{
-			AndroidJavaObject javaObj = launchIntent.Call<AndroidJavaObject>("get", new object[]{i});
-			string packageNew = javaObj.Get<string>("packageName");
-			if (packageNew.CompareTo(package) == 0)
+			AndroidJavaObject packageInfo = installedPackages.Call<AndroidJavaObject>("get", new object[]{i});
+			string installedName = packageInfo.Get<string>("packageName");
+			if (installedName.CompareTo(package) == 0)
 			{
 				return true;
 			}
