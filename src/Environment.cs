@@ -104,7 +104,7 @@ public class Environment : MonoBehaviour {
         Debug.Log ("Player world index: " + playerWorldIndex);
         // Boss is placed eight cell widths straight below the player's cell, after four rows were
         // added so that space exists.
-        currentBoss = setCutScene (pl.getCurrentCell().transform.position 
+        currentBoss = initBossScene (pl.getCurrentCell().transform.position 
             - distance * pl.getCurrentCell ().getWidth () * Vector3.up, this.worlds [playerWorldIndex]);
         currentBoss.transform.parent = transform;
         // The remove transform is only handed to the terrain while the game has not been finished.
@@ -261,7 +261,7 @@ public class Environment : MonoBehaviour {
         gameEngine.updateCurrentEnergy (this.currentPlayer.getEnergy(), this.currentPlayer.getMaxEnergy (), false);
     }
 
-    protected Boss setCutScene(Vector3 pos, World wr) {
+    protected Boss initBossScene(Vector3 pos, World wr) {
         return wr.initBossScene (pos);
     }
 
@@ -433,19 +433,19 @@ public class Environment : MonoBehaviour {
         menuWorld.init(cellsInRow, 0, out score);
         Vector3 pos = getInitialRowPosition(cellsInRow, referencePosition.position);
         this.menuRows = spawnMenuRows (this.rowsForMenu, true, pos);
-        List<TerrainRow> rows2 = spawnMenuRows(this.rowsForMenu, true, pos);
-        List<TerrainRow> currents = this.currentTerain.getRows ();
+        List<TerrainRow> rightMenuRows = spawnMenuRows(this.rowsForMenu, true, pos);
+        List<TerrainRow> terrainRows = this.currentTerain.getRows ();
         for (int i = 0; i < this.menuRows.Count; i++) {
             // Menu rows are placed one full row width left and, below, right of the matching
             // terrain rows, so menuRows.Count must not exceed the terrain row count.
-            this.menuRows [i].transform.position = currents [i].transform.position - currents[i].getCell(0).getWidth() * cellsInRow * Vector3.right;
+            this.menuRows [i].transform.position = terrainRows [i].transform.position - terrainRows[i].getCell(0).getWidth() * cellsInRow * Vector3.right;
             this.menuRows[i].transform.parent = transform;
         }
-        for (int j = 0; j < rows2.Count; j++) {
-            rows2 [j].transform.position = currents [j].transform.position + currents[j].getCell(0).getWidth() * cellsInRow * Vector3.right;
-            rows2 [j].transform.parent = transform;
+        for (int j = 0; j < rightMenuRows.Count; j++) {
+            rightMenuRows [j].transform.position = terrainRows [j].transform.position + terrainRows[j].getCell(0).getWidth() * cellsInRow * Vector3.right;
+            rightMenuRows [j].transform.parent = transform;
         }
-        this.menuRows.AddRange (rows2);
+        this.menuRows.AddRange (rightMenuRows);
     }
 
     protected void clearMenuRows() {
@@ -499,8 +499,7 @@ public class Environment : MonoBehaviour {
 	}
 
     protected List<TerrainRow> spawnMenuRows(int rows, bool left, Vector3 pos) {
-        List<TerrainRow> newRows = menuWorld.spawnRows (rows, left, pos);
-        return newRows;
+        return menuWorld.spawnRows (rows, left, pos);
     }
 
 	protected void spawnEmptyRows(int rows,bool left, Vector3 pos) {
@@ -546,13 +545,12 @@ public class Environment : MonoBehaviour {
 	}
 
     protected Vector3 getInitialRowPosition(int cellsInRow, Vector3 plPos) {
-		float widthd = patternCell.getWidth ();
-        float oneCellWidth = widthd / 2f;
+		float cellSize = patternCell.getWidth ();
+        float halfCellWidth = cellSize / 2f;
         // For 9 cells of width 1: 1 * 4 + 0.5 = 4.5 left of the reference point; integer division
         // drops the odd cell.
-        float curW = widthd * (cellsInRow / 2) + oneCellWidth;
-		Vector3 initialRowPosition = new Vector3 (plPos.x - curW, plPos.y - oneCellWidth, plPos.z + cellZDelta);
-        return initialRowPosition;
+        float leftOffset = cellSize * (cellsInRow / 2) + halfCellWidth;
+		return new Vector3 (plPos.x - leftOffset, plPos.y - halfCellWidth, plPos.z + cellZDelta);
     }
 
 	protected Vector3 modifyWithTopDelta(int num, Vector3 pos) {
@@ -560,8 +558,8 @@ public class Environment : MonoBehaviour {
 	}
 
 	protected int calculateInitialRows () {
-		float heighd = (playerStartPosition.position.y - bottomRightCorner.position.y);
-        int rows = (int) Mathf.Ceil (heighd / patternCell.getWidth ());
+		float height = (playerStartPosition.position.y - bottomRightCorner.position.y);
+        int rows = (int) Mathf.Ceil (height / patternCell.getWidth ());
         rows += rowsMarginNumber;
         return rows;
 	}
@@ -572,14 +570,14 @@ public class Environment : MonoBehaviour {
 	/// </summary>
 	protected int calculateCellsInRow () {
 		cellWidth = patternCell.getWidth ();
-		float widthd = bottomRightCorner.position.x - topLeftCorner.position.x;
-		float heighd = topLeftCorner.position.y - bottomRightCorner.position.y;
-		float max = Mathf.Max (widthd, heighd);
-		int width = (int) Mathf.Ceil (max / cellWidth);
-		cellsMarginNumber = width;
-		width += cellsMarginNumber * 2;
-		Debug.Log ("Calculated: " + width);
-		return width;
+		float viewWidth = bottomRightCorner.position.x - topLeftCorner.position.x;
+		float viewHeight = topLeftCorner.position.y - bottomRightCorner.position.y;
+		float max = Mathf.Max (viewWidth, viewHeight);
+		int cellCount = (int) Mathf.Ceil (max / cellWidth);
+		cellsMarginNumber = cellCount;
+		cellCount += cellsMarginNumber * 2;
+		Debug.Log ("Calculated: " + cellCount);
+		return cellCount;
 	}
 
 	/// <summary>
@@ -653,9 +651,9 @@ public class Environment : MonoBehaviour {
 		// A new row is added only when the last row is within addNextDelta of the bottom edge; its
 		// side follows whichever row end is nearer the player.
 		if (bottomRightCorner.position.y - row.transform.position.y < addNextDelta) {
-			float diff1 = Mathf.Abs (currentPlayer.transform.position.x - row.getCell (0).transform.position.x );
-			float diff2 = Mathf.Abs (currentPlayer.transform.position.x - row.getCell (row.getCellsNumber() - 1).transform.position.x );
-			CellDirection dir = diff1 <= diff2 ? CellDirection.BOTTOM_LEFT : CellDirection.BOTTOM_RIGHT;
+			float distToFirstCell = Mathf.Abs (currentPlayer.transform.position.x - row.getCell (0).transform.position.x );
+			float distToLastCell = Mathf.Abs (currentPlayer.transform.position.x - row.getCell (row.getCellsNumber() - 1).transform.position.x );
+			CellDirection dir = distToFirstCell <= distToLastCell ? CellDirection.BOTTOM_LEFT : CellDirection.BOTTOM_RIGHT;
 			generateNewRows (1, dir == CellDirection.BOTTOM_LEFT, currentTerain.getRows ());
 		}
 	}
@@ -681,28 +679,28 @@ public class Environment : MonoBehaviour {
 	}
 
 	protected bool checkPlayerFall(Player player, List<CellDirection> dirs, Cell next) {
-		Cell nextPositive = null;
-		CellDirection lastDir = CellDirection.BOTTOM_LEFT;
+		Cell fallCell = null;
+		CellDirection fallDir = CellDirection.BOTTOM_LEFT;
 		// With two open directions the player drops straight down if the bottom cell is cleared,
 		// otherwise slides bottom-right.
 		if (dirs.Count == 2) {
-			nextPositive = next.getBottomCell ();
-			if (nextPositive.isCleared()) {
-				player.setFallingDown (nextPositive);
+			fallCell = next.getBottomCell ();
+			if (fallCell.isCleared()) {
+				player.setFallingDown (fallCell);
 			} else {
-				lastDir = CellDirection.BOTTOM_RIGHT;
-				nextPositive = next.getNeightbour(lastDir);
-				player.setSlide (nextPositive, lastDir);
+				fallDir = CellDirection.BOTTOM_RIGHT;
+				fallCell = next.getNeightbour(fallDir);
+				player.setSlide (fallCell, fallDir);
 			}
 		} else if (dirs.Count == 1) {
-			nextPositive = next.getNeightbour (dirs[0]);
-			player.setSlide (nextPositive, dirs[0]);
-            lastDir = dirs[0];
+			fallCell = next.getNeightbour (dirs[0]);
+			player.setSlide (fallCell, dirs[0]);
+            fallDir = dirs[0];
         }
         // A fall moves the player and scores like a normal step.
-        if (nextPositive != null) {
-            next.handleLeft(player, this, lastDir);
-            handleNextCellForPlayer(player, lastDir, nextPositive);
+        if (fallCell != null) {
+            next.handleLeft(player, this, fallDir);
+            handleNextCellForPlayer(player, fallDir, fallCell);
             return true;
         }
         return false;
