@@ -68,7 +68,7 @@ public class ChestScreen : GameScreen
             tres.getUpgradeProgress(out currUp, out nextUp);
 
             items[tresPosition].init(tres.miniaturePrefab, tres.treasureId, 0, currUp, nextUp);
-            tresIndex = 1;
+            tresIndex = tresPosition;
         }
 
         for (int i = 0; i < money.Length; i++)
@@ -131,7 +131,7 @@ public class ChestScreen : GameScreen
     protected IEnumerator scheduledAddVals(float t)
 	{
 		yield return new WaitForSeconds(t);
-		bool tres = false;
+		bool hasTreasure = false;
 		for(int i = 0; i < items.Length; i++)
 		{
 			int tId = items[i].getTreasureId();
@@ -157,7 +157,7 @@ public class ChestScreen : GameScreen
                     showInfo(newPart.Value, 0.38f);
                 }
 
-				tres = true;
+				hasTreasure = true;
 
                 StartCoroutine(scheduledSwitchLevel(0.3f, items[i], owned));
 
@@ -178,7 +178,7 @@ public class ChestScreen : GameScreen
 			}
 			// Checked per item, so coin slots before the treasure slot set the coin message and
 			// the treasure message later overwrites it.
-			if(!tres)
+			if(!hasTreasure)
 			{
 				showInfo(coinsBonus.Value, 0.5f);
 			}

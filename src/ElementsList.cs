@@ -52,13 +52,9 @@ public class ElementsList : ScrolledObject
 
         elements = new List<ShopElement>();
 
-        // This local shadows the selectedIndex field, which is left untouched here.
-        int selectedIndex = elems.IndexOf(selectedPlayer);
-
         rightDelta = nextPos.localPosition - firstPos.localPosition;
 
         Vector3 currpos = firstPos.localPosition;
-        Vector3 rDelta = rightDelta;
 
         // Works on a copy so the caller's player list never gets the pack entry.
         if (!playerVals.areAllCharactersUnlocked())
@@ -76,24 +72,24 @@ public class ElementsList : ScrolledObject
             currGO.transform.parent = this.transform;
             currGO.transform.localPosition = currpos;
 
-            ShopElement bkgr_pl = currGO.GetComponent<ShopElement>();
+            ShopElement element = currGO.GetComponent<ShopElement>();
 
             bool isSelected = (elems[i].playerId == selectedId) ? true : false;
             // The pack element is shown as unlocked so it is drawn in colour rather than
             // grayscale.
-            bkgr_pl.init(elems[i], playerVals.isCharacterUnlocked(elems[i].playerId) || elems[i].popularity == ElementPopularity.PACK, isSelected, i);
+            element.init(elems[i], playerVals.isCharacterUnlocked(elems[i].playerId) || elems[i].popularity == ElementPopularity.PACK, isSelected, i);
 
             if (isSelected)
             {
-                selectedElem = bkgr_pl;
+                selectedElem = element;
             }
 
-            currpos = currpos + rDelta;
+            currpos = currpos + rightDelta;
 
-            elements.Add(bkgr_pl);
+            elements.Add(element);
 
             if (isSelected)
-                topPlayer = bkgr_pl;
+                topPlayer = element;
         }
 
         // With no match, the first element becomes both focused and selected, so both fields are
@@ -199,11 +195,10 @@ public class ElementsList : ScrolledObject
 
         for (int i = 0; i < elements.Count; i++)
         {
-            int cIndex = Mathf.Abs(i - centeredIndex);
-            float fz = ((float)cIndex) * 0.007f;
-            destZ = fz;
+            int distance = Mathf.Abs(i - centeredIndex);
+            destZ = distance * 0.007f;
             elements[i].transform.localPosition = new Vector3(elements[i].transform.localPosition.x, elements[i].transform.localPosition.y, destZ);
-            elements[i].updateGray(cIndex, (i - centeredIndex) < 0);
+            elements[i].updateGray(distance, (i - centeredIndex) < 0);
         }
 
         if (centeredP != topPlayer)

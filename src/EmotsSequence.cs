@@ -53,19 +53,19 @@ public class EmotsSequence : GameScreen
 		if (!skipped)
 		{
 			// Clones are made each show and only hidden in hide; the next show destroys them.
-			GameObject obj2 = Instantiate(obj.gameObject, pos, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(obj.gameObject, pos, Quaternion.identity) as GameObject;
 			if (guiSequence)
 			{
 				// GUI sequences must render on the GUI layer, or the GUI camera will not see the
 				// clones.
-				GameEngine.SetLayerRecursively(obj2, GUIController.GUI_LAYER);
+				GameEngine.SetLayerRecursively(clone, GUIController.GUI_LAYER);
 			}
 
-			CloudObject cObj2 = obj2.GetComponent<CloudObject>();
-			cObj2.transform.parent = transform;
-			cObj2.show();
+			CloudObject cloudClone = clone.GetComponent<CloudObject>();
+			cloudClone.transform.parent = transform;
+			cloudClone.show();
 
-			spawned.Add(cObj2);
+			spawned.Add(cloudClone);
 		}
 	}
 

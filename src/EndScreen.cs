@@ -170,10 +170,10 @@ public class EndScreen : GameScreen
         SoundEngine.getInstance().playUIClip(UIClipType.CLICK);
         hintPanel.Dismiss();
         Debug.Log("Open chest from end screen");
-        List<int> owned = GameEngine.instance.playerVals.getChestsToOpen();
+        List<int> chestsToOpen = GameEngine.instance.playerVals.getChestsToOpen();
         // Reads only the first queued chest; an empty queue throws here. An id of -1 still opens a
         // chest screen, with no building and no treasure credited.
-        int treasureId = owned[0];
+        int treasureId = chestsToOpen[0];
 
         TreasureBuilding building = null;
         if(treasureId != -1)
@@ -205,16 +205,16 @@ public class EndScreen : GameScreen
         {
             coinsToShow[i] = 1 + (int)(Random.value * (6 - 1)); 
         }
-        chestScreen.show(building, coinsToShow, owned.Count, false);
+        chestScreen.show(building, coinsToShow, chestsToOpen.Count, false);
 
-        // The opened chest is removed only after the chest screen is shown, so owned.Count above
+        // The opened chest is removed only after the chest screen is shown, so chestsToOpen.Count above
         // still includes it; the count is then re-read so prevChests matches the stored queue.
         GameEngine.instance.playerVals.removeFirstChest();
-        int size = GameEngine.instance.playerVals.getChestsToOpen().Count;
-        prevChests = size;
-        chestsCounter.updateChests(size);
+        int chestsLeft = GameEngine.instance.playerVals.getChestsToOpen().Count;
+        prevChests = chestsLeft;
+        chestsCounter.updateChests(chestsLeft);
         // With no chests left, the inner panel returns in place of the chest hint.
-        if (size == 0)
+        if (chestsLeft == 0)
         {
             innerPanel.BringIn();
         }

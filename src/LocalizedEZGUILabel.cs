@@ -56,10 +56,10 @@ public class LocalizedEZGUILabel : LocalizedAssetBehaviour {
 
 	protected void setFontSizeMultiplayer () {
 		if (
-			((Localization)Localization.Instance).CurrentLanguage == SystemLanguage.English 
-			|| ((Localization)Localization.Instance).CurrentLanguage == SystemLanguage.Japanese
-			|| ((Localization)Localization.Instance).CurrentLanguage == SystemLanguage.Chinese
-			|| ((Localization)Localization.Instance).CurrentLanguage == SystemLanguage.Korean
+			Localization.Instance.CurrentLanguage == SystemLanguage.English 
+			|| Localization.Instance.CurrentLanguage == SystemLanguage.Japanese
+			|| Localization.Instance.CurrentLanguage == SystemLanguage.Chinese
+			|| Localization.Instance.CurrentLanguage == SystemLanguage.Korean
 		) {
 			currentMultiplayer = 1;
 		} else {

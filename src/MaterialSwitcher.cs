@@ -6,19 +6,19 @@ public class MaterialSwitcher : MonoBehaviour {
 	protected Material[] colorMaterial;
 	protected Color[] colors;
 
-	protected Renderer rendererx;
+	protected Renderer targetRenderer;
 
 	/// <summary>
 	/// Must be called before setGrayScale, which does nothing until the renderer is set. Keeps the
 	/// original materials and their _Color values so color can be restored.
 	/// </summary>
 	public void init (Material mat) {
-		rendererx = GetComponent<Renderer> ();
+		targetRenderer = GetComponent<Renderer> ();
 		grayScaleMaterial = mat;
-		colorMaterial = new Material[rendererx.materials.Length];
-		colors = new Color[rendererx.materials.Length];
-		for (int i = 0; i < rendererx.materials.Length; i++) {
-			colorMaterial[i] = rendererx.materials[i];
+		colorMaterial = new Material[targetRenderer.materials.Length];
+		colors = new Color[targetRenderer.materials.Length];
+		for (int i = 0; i < targetRenderer.materials.Length; i++) {
+			colorMaterial[i] = targetRenderer.materials[i];
 			if(colorMaterial[i].HasProperty("_Color")){
 				colors[i] = colorMaterial[i].color;
 			} 
@@ -26,21 +26,21 @@ public class MaterialSwitcher : MonoBehaviour {
 	}
 	
 	public void setGrayScale(bool gray){
-		if (rendererx == null) {
+		if (targetRenderer == null) {
 			return;
 		}
 		if(gray){
-			var t = rendererx.material.mainTexture;
+			var t = targetRenderer.material.mainTexture;
 			Material ins = null;
 			// A textured material is replaced by a copy of the grayscale material carrying the
 			// same texture, scale and offset.
 			if (t != null) {
 				ins = Instantiate(grayScaleMaterial);
 				ins.mainTexture = t;
-				ins.mainTextureScale = rendererx.material.mainTextureScale;
-				ins.mainTextureOffset = rendererx.material.mainTextureOffset;
-				rendererx.materials[0] = ins;
-				rendererx.material = ins;
+				ins.mainTextureScale = targetRenderer.material.mainTextureScale;
+				ins.mainTextureOffset = targetRenderer.material.mainTextureOffset;
+				targetRenderer.materials[0] = ins;
+				targetRenderer.material = ins;
 			} else {
 				// Without a texture, each material is copied with its color reduced to its
 				// grayscale value.
@@ -49,21 +49,21 @@ public class MaterialSwitcher : MonoBehaviour {
 					if(ins.HasProperty("_Color")){
 						float avg = ins.color.grayscale;
 						ins.color = new Color(avg, avg, avg);
-						rendererx.materials[i] = ins;
-						rendererx.materials[i].color = ins.color;
+						targetRenderer.materials[i] = ins;
+						targetRenderer.materials[i].color = ins.color;
 					}
 					if(i == 0){
-						rendererx.material = ins;
+						targetRenderer.material = ins;
 					}
 				}
 			}
 		} else {
 			// Restores the saved materials and the colors recorded by init.
-			rendererx.material = colorMaterial[0];
-			for (int i = 0; i < rendererx.materials.Length; i++) {
-				rendererx.materials[i] = colorMaterial[i];
+			targetRenderer.material = colorMaterial[0];
+			for (int i = 0; i < targetRenderer.materials.Length; i++) {
+				targetRenderer.materials[i] = colorMaterial[i];
 				if(colorMaterial[i].HasProperty("_Color")){
-					rendererx.materials[i].color = colors[i];
+					targetRenderer.materials[i].color = colors[i];
 				}
 			}
 		}

@@ -152,10 +152,7 @@ public class MultitouchSwipeInputHandler : MonoBehaviour {
 			   touches[i].currentState == MultiSwipeState.DOWN || 
 			   touches[i].currentState == MultiSwipeState.UP) {
 				MultiSwipeState ms = touches[i].currentState;
-				bool blocked = false;
-				if(!blocked) {
-					touches[i].currentState = MultiSwipeState.NONE;
-				}
+				touches[i].currentState = MultiSwipeState.NONE;
 				return ms;
 			}
 		}

@@ -208,7 +208,6 @@ public class Park : MonoBehaviour {
         }
         currentPlayers = new List<Player>();
         // Spawned heroes are placed one delta apart starting one step from the base position.
-        float tDelta = 0.01f;
         for (int i = 0; i < players.Count; i++) {
             Vector3 newCp = (i + 1) * pDelta;
             spawnHero(plPref.gameObject, players[i], basePlPos.position + newCp);

@@ -193,9 +193,9 @@ public class Player:CelledMovable
             {
                 Debug.Log("Has collided player: "+collid.gameObject.name+" "+collidedItem.gameObject.name+" "+Time.time+" "+collid.transform.position+" "+collid.enabled);
                  
-                InnerItem fz=collid.gameObject.GetComponentInParent<InnerItem>();
-                Debug.Log("Par is: "+fz.gameObject.name);
-                if(hasCellHelmet() || (fz!=null && fz==getHelmetCrashedItem()))
+                InnerItem parentItem=collid.gameObject.GetComponentInParent<InnerItem>();
+                Debug.Log("Par is: "+parentItem.gameObject.name);
+                if(hasCellHelmet() || (parentItem!=null && parentItem==getHelmetCrashedItem()))
                 {
                     Debug.Log("Has helmet "+Time.time);
                     removeCellHelmet(null);

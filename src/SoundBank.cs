@@ -113,24 +113,24 @@ public class SoundBank : MonoBehaviour {
     protected void reinitRandom()
     {
         //shuffle the clips into a random order
-        List<AudioClip> listIndexes = new List<AudioClip>();
+        List<AudioClip> remainingClips = new List<AudioClip>();
 
         clipsArr = new List<AudioClip>();
 
         for (int i = 0; i < clips.Length; i++)
         {
-            listIndexes.Add(clips[i]);
+            remainingClips.Add(clips[i]);
         }
 
-        while (listIndexes.Count > 0)
+        while (remainingClips.Count > 0)
         {
-            int ind = Mathf.Min((int)(Random.value * listIndexes.Count), listIndexes.Count - 1);
+            int ind = Mathf.Min((int)(Random.value * remainingClips.Count), remainingClips.Count - 1);
 
-            AudioClip clipAdd = listIndexes[ind];
+            AudioClip clip = remainingClips[ind];
 
-            clipsArr.Add(clipAdd);
+            clipsArr.Add(clip);
 
-            listIndexes.RemoveAt(ind);
+            remainingClips.RemoveAt(ind);
         }
     }
 }

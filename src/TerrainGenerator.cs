@@ -39,18 +39,18 @@ public class TerrainGenerator:MonoBehaviour
 
     }
 
-    protected int getSequenceForCheckpoint(int num,int worldId,out int gen)
+    protected int getSequenceForCheckpoint(int checkpoint,int worldId,out int rowsBefore)
     {
-        gen=0;
-        if(num==0)
+        rowsBefore=0;
+        if(checkpoint==0)
             return 0;
         List<CellContentType> cellTypes=new List<CellContentType>();
         int checkpoints=0;
         if(worldId>0)
         {
             // Worlds above 0 skip one more checkpoint and start the count two rows lower.
-            num++;
-            gen-=2;
+            checkpoint++;
+            rowsBefore-=2;
         }
         for(int i=0;i<rowSequences.Length;i++)
         {
@@ -61,20 +61,20 @@ public class TerrainGenerator:MonoBehaviour
                 if(cellTypes.Contains(CellContentType.CHECKPOINT))
                 {
                     checkpoints++;
-                    if(checkpoints==num)
+                    if(checkpoints==checkpoint)
                     {
-                        Debug.Log("Returninr i "+i+" "+gen);
+                        Debug.Log("Returninr i "+i+" "+rowsBefore);
                         // For sizes 10, 5 (checkpoint), 8 and checkpoint 1, this returns 2 with
-                        // gen 10, since the checkpoint sequence's own rows are not added.
+                        // rowsBefore 10, since the checkpoint sequence's own rows are not added.
                         return i+1;
                     }
                 }
             }
-            gen+=rowSequences[i].toGenerate;
+            rowsBefore+=rowSequences[i].toGenerate;
         }
         // With no matching checkpoint, generation restarts at the first sequence with nothing
         // counted.
-        gen=0;
+        rowsBefore=0;
         return 0;
     }
 
@@ -87,19 +87,19 @@ public class TerrainGenerator:MonoBehaviour
     protected int calculateCheckpoints()
     {
         // Only SequentialRowSequence children containing a CHECKPOINT type are counted.
-        SequentialRowSequence[] sss=GetComponentsInChildren<SequentialRowSequence>();
+        SequentialRowSequence[] sequences=GetComponentsInChildren<SequentialRowSequence>();
         List<CellContentType> cellTypes=new List<CellContentType>();
-        int num=0;
-        for(int k=0;k<sss.Length;k++)
+        int count=0;
+        for(int k=0;k<sequences.Length;k++)
         {
             cellTypes.Clear();
-            cellTypes.AddRange(sss[k].types);
+            cellTypes.AddRange(sequences[k].types);
             if(cellTypes.Contains(CellContentType.CHECKPOINT))
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public List<TerrainRow> getNextRows(int desiredRows,bool onLeft,List<TerrainRow> prevRows)

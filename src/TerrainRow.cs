@@ -30,7 +30,7 @@ public class TerrainRow : MonoBehaviour,Clearable
 		// 105.
 		rowNumber = rowIndex + cellProducer.GetComponentInParent<World>().worldStartScore;
 
-		Vector3 iterator = firstCellPosition.localPosition;
+		Vector3 cellPosition = firstCellPosition.localPosition;
 
 		for(int i = 0; i < conts.Count;i++)
 		{
@@ -42,11 +42,11 @@ public class TerrainRow : MonoBehaviour,Clearable
 
 			cells.Add(newCell);
 			newCell.transform.parent = transform;
-			newCell.transform.localPosition = iterator;
+			newCell.transform.localPosition = cellPosition;
 
 			// Cells are placed by their own widths, so rows with mixed widths stay packed without
 			// gaps.
-			iterator += newCell.getWidth() * Vector3.right;
+			cellPosition += newCell.getWidth() * Vector3.right;
 		}
 	}
 		

@@ -48,8 +48,8 @@ public class TimeBar : ValueBar
 
 	public void punch()
 	{
-		// Forces the white flash onto layer 19 before it animates in.
-		whitePanel.gameObject.layer = 19;
+		// Forces the white flash onto the masked GUI layer before it animates in.
+		whitePanel.gameObject.layer = GUIController.GUI_MASKED;
 		whitePanel.BringIn();
 	}
 

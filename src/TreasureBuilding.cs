@@ -247,7 +247,7 @@ public class TreasureBuilding : MonoBehaviour {
         Tourist tt = g.GetComponent<Tourist>();
         // Watch spots are mirrored across the building for left-side tourists, and every pair of
         // tourists moves 0.3 units further along.
-        Vector3 dest = touristFirstLoc.transform.position - transform.position + (int)(index / 2) * Vector3.right * 0.3f;
+        Vector3 dest = touristFirstLoc.transform.position - transform.position + (index / 2) * Vector3.right * 0.3f;
         if (left) {
             dest = -dest;
         }
@@ -307,7 +307,7 @@ public class TreasureBuilding : MonoBehaviour {
         currentBag.show(coins, this);
     }
 
-    public Vector3 getRandomTourist() {
+    public Vector3 getRandomTouristPosition() {
         if(touristsList != null && touristsList.Count > 0) {
             // With no tourists present the daily income position is used instead.
             int i = Mathf.Min((int)(touristsList.Count * UnityEngine.Random.value), touristsList.Count - 1);
@@ -317,7 +317,7 @@ public class TreasureBuilding : MonoBehaviour {
     }
 
     public Vector3 getTouristCoinPosition() {
-        return getRandomTourist() + touristDelta;
+        return getRandomTouristPosition() + touristDelta;
     }
 
     protected void clearTourists() {

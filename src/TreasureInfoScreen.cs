@@ -66,7 +66,6 @@ public class TreasureInfoScreen : GameScreen {
         treasure.getUpgradeProgress(out current, out total);
         levToSet = levNum;
         if (levNum < 3) {
-            int progress = total - current;
             toLevelLabel.Text = "" + current + "/" + total;
             toLev.setLocalizedText(toLevelLocalized.Value + " " + levelLocalized.Value + " " + (levNum + 1));
             // levelColors needs at least 3 entries; index 2 is the colour for a full treasure.

@@ -20,15 +20,12 @@ public class TreasuresList : ScrolledObject {
     protected float alignTime = 0.3f;
 
     public void init(List<TreasureBuilding> elems, TreasuresScreen scr) {
-        PlayerVals pv = PlayerVals.instance;
         treasuresScreen = scr;
-		int sel = pv.getSelectedCharacterId();
         elements = new List<TreasureElement>();
         // Spacing between elements comes from two inspector markers.
         rightDelta = nextPos.localPosition - firstPos.localPosition;
 
         Vector3 startPos = firstPos.localPosition;
-        Vector3 d = rightDelta;
 
         for (int i = 0; i < elems.Count; i++) {
             GameObject obj = (GameObject)Instantiate(elementPrefab, startPos, Quaternion.identity);
@@ -36,7 +33,7 @@ public class TreasuresList : ScrolledObject {
             obj.transform.localPosition = startPos;
             TreasureElement pl = obj.GetComponent<TreasureElement>();
             pl.init(elems[i]);
-            startPos = startPos + d;
+            startPos = startPos + rightDelta;
 
             elements.Add(pl);
         }
@@ -75,7 +72,6 @@ public class TreasuresList : ScrolledObject {
 
     protected void alignToCurrent() {
         TreasureElement cur = getCenteredElement();
-        int rIndex = elements.IndexOf(cur);
         float dif = cur.transform.position.x;
         Vector3 target = new Vector3(transform.localPosition.x - dif, transform.localPosition.y, transform.localPosition.z);
         // Tween is kept so it stays reachable while the strip animates into place.
