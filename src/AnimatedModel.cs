@@ -12,13 +12,13 @@ public class AnimatedModel : PlayerModel {
 	
 	
 	/// <summary>
-	/// anims is indexed by (int)model, so it must cover every ModelAnimation value.
+	/// anims is indexed by (int)anim, so it must cover every ModelAnimation value.
 	/// </summary>
-	public override void  playAnimation (ModelAnimation model){
-		currentAnim = model;
-		TrackEntry entry = anims[(int)model].applyTo(playerAnimation);	
+	public override void  playAnimation (ModelAnimation anim){
+		currentAnim = anim;
+		TrackEntry entry = anims[(int)anim].applyTo(playerAnimation);	
 		// For any skin other than "normall", the death animation starts 20% of the way in.
-		if(model == ModelAnimation.DIE && anims[(int)model].animSkin!= "normall"){
+		if(anim == ModelAnimation.DIE && anims[(int)anim].animSkin!= "normall"){
 			entry.TrackTime = 0.2f*entry.AnimationEnd;
 		}
 	}

@@ -112,8 +112,7 @@ public class Boss : MonoBehaviour {
 	/// Damage depends on how far the dynamite is from hitTransform. See getHitPoints.
 	/// </summary>
 	public void applyHit(DynamiteItem item){
-		float dests = getHitPoints(item);
-		applyHitPoints(dests);
+		applyHitPoints(getHitPoints(item));
 	}
 	
 	/// <summary>
@@ -147,9 +146,9 @@ public class Boss : MonoBehaviour {
 		dist = Mathf.Sqrt (dist);
 		dist = Mathf.Clamp(dist, 1, 5);
 		
-		float hitsToHit = 0.20f/dist;
-		Debug.Log("HIT POINTS: "+hitsToHit);
-		return hitsToHit;
+		float damage = 0.20f/dist;
+		Debug.Log("HIT POINTS: "+damage);
+		return damage;
 	}
 	
 	public bool isAlive(){
@@ -181,13 +180,10 @@ public class Boss : MonoBehaviour {
 		Cell bossCell = rw.getNearestCell(transform.position);
 		Cell plCell = pl.getCurrentCell();
 		Cell destination = bossCell;
-		float dist;
 		if(plCell.transform.position.x<bossCell.transform.position.x){
 			destination = bossCell.getNeightbour(CellDirection.BOTTOM_LEFT).getNeightbour(CellDirection.TOP_LEFT);
-			dist = bossCell.transform.position.x - plCell.transform.position.x;
 		}else if(plCell.transform.position.x>bossCell.transform.position.x){
 			destination = bossCell.getNeightbour(CellDirection.BOTTOM_RIGHT).getNeightbour(CellDirection.TOP_RIGHT);		
-			dist = plCell.transform.position.x-bossCell.transform.position.x;
 		}
 		
 		Vector3 posit = destination.transform.position+bossPlaceDelta.localPosition;

@@ -11,7 +11,7 @@ public class BossDestroyAction : BossRepeatedAction {
 	
 	protected float lastBreakTime;
 	
-	protected int dests;
+	protected int destroyedRows;
 	
 	protected Transform cameraTransform;
 	
@@ -38,7 +38,7 @@ public class BossDestroyAction : BossRepeatedAction {
 	protected void performDestroy(){
 		GameEngine.instance.getCurrentEnvironment().destroyRow();
 		lastBreakTime = Time.time;
-		dests++;
+		destroyedRows++;
 	}
 	
 	protected override void handleUpdateAction ()
@@ -63,7 +63,7 @@ public class BossDestroyAction : BossRepeatedAction {
 		if(dist<0.5f){
 			dist = 0.5f;
 		}
-		float timeout = Mathf.Clamp(1f/dist, 0.15f, 0.5f) - dests*0.005f;
+		float timeout = Mathf.Clamp(1f/dist, 0.15f, 0.5f) - destroyedRows*0.005f;
 			
 		return 0.5f;
 	}

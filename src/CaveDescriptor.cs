@@ -55,9 +55,7 @@ public class CaveDescriptor : MonoBehaviour
 			generated ++;
 
 			// A row counts as done once its full width has been carved.
-			bool p = generated >= toGen;
-
-			if(p)
+			if(generated >= toGen)
 				rows ++;
 
 			return generated <= toGen;

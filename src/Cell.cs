@@ -198,8 +198,8 @@ public class Cell:DiggableObject
     public List<CellDirection> getFallDirections()
     {
         List<CellDirection> dirs=new List<CellDirection>();
-        // Only directions 2 and 3 count as falling directions.
-        for(int i=2;i<neigbours.Length;i++)
+        // Only the bottom directions count as falling directions.
+        for(int i=(int)CellDirection.BOTTOM_RIGHT;i<neigbours.Length;i++)
         {
             if(neigbours[i]!=null && neigbours[i].isCleared())
                 dirs.Add((CellDirection)i);

@@ -73,7 +73,7 @@ public  class CellOutline : MonoBehaviour, Clearable
                 if ((int)dir != i)
                 {
                     // do start all except for the top if on top row
-                    if (!isTopRow || i >= 2)
+                    if (!isTopRow || i >= (int)CellDirection.BOTTOM_RIGHT)
                     {
                         outlineParts[i].init();
                     }

@@ -20,9 +20,9 @@ public class CellProducer : MonoBehaviour
     /// Each content type may appear only once in contents, because Dictionary.Add throws on a
     /// duplicate key.
     /// </summary>
-    public void init(int wod)
+    public void init(int worldId)
     {
-        this.worldId = wod;
+        this.worldId = worldId;
         contentsDict = new Dictionary<CellContentType, CellContentFactory>();
         for (int j = 0; j < contents.Length; j++)
         {

@@ -129,10 +129,10 @@ public class CelledTerrain:MonoBehaviour
 
     public Cell getInitialCell(Vector3 position,CellDirection dir)
     {
-        float md=float.PositiveInfinity;
-        TerrainRow lastRow=rows[0];
-        Cell lastCell=lastRow.getCell(0);
-        float w=lastCell.getWidth()/2;
+        float minDist=float.PositiveInfinity;
+        TerrainRow firstRow=rows[0];
+        Cell nearestCell=firstRow.getCell(0);
+        float w=nearestCell.getWidth()/2;
         // The probe point sits half a cell below the position, on the side of dir. A cell width of
         // 2 gives (-1,-1) for BOTTOM_LEFT.
         Vector3 cPos=position+(dir==CellDirection.BOTTOM_LEFT?new Vector3(-w,-w,0):new Vector3(w,-w,0));
@@ -143,14 +143,14 @@ public class CelledTerrain:MonoBehaviour
             for(int j=0;j<rows[i].getCellsNumber();j++)
             {
                 dist=Vector3.Distance(cPos,rows[i].getCell(j).transform.position);
-                if(dist<md)
+                if(dist<minDist)
                 {
-                    md=dist;
-                    lastCell=rows[i].getCell(j);
+                    minDist=dist;
+                    nearestCell=rows[i].getCell(j);
                 }
             }
         }
 
-        return lastCell;
+        return nearestCell;
     }
 }

@@ -9,7 +9,7 @@ public abstract class PlayerModel:MonoBehaviour
 
     public Transform referenceLightTransform;
 
-    public abstract void playAnimation(ModelAnimation model);
+    public abstract void playAnimation(ModelAnimation anim);
 
     protected Vector3 leftScale=new Vector3(1,1,1);
 

@@ -22,10 +22,10 @@ public class RotateTimeObject : MonoBehaviour {
         
         if(startUp)
         {
-		    DoRotation1();
+		    doRotation();
         } else
         {
-            onCompleteRotation1();
+            onCompleteRotation();
         }
     }
 
@@ -33,12 +33,12 @@ public class RotateTimeObject : MonoBehaviour {
     /// Each half swings the full arc from one side to the other over four times rotateTime, then
     /// hands off to the opposite half, looping forever.
     /// </summary>
-    public void onCompleteRotation1()
+    public void onCompleteRotation()
     {
-        LeanTween.rotateLocal(gameObject, new Vector3(0,0,-rotateAngle), rotateTime*4).setEase(LeanTweenType.easeInOutQuad).setOnComplete(DoRotation1);
+        LeanTween.rotateLocal(gameObject, new Vector3(0,0,-rotateAngle), rotateTime*4).setEase(LeanTweenType.easeInOutQuad).setOnComplete(doRotation);
     }
 
-	public void DoRotation1(){
-		LeanTween.rotateLocal(gameObject, new Vector3(0,0,rotateAngle), rotateTime*4).setEase(LeanTweenType.easeInOutQuad).setOnComplete(onCompleteRotation1);
+	public void doRotation(){
+		LeanTween.rotateLocal(gameObject, new Vector3(0,0,rotateAngle), rotateTime*4).setEase(LeanTweenType.easeInOutQuad).setOnComplete(onCompleteRotation);
     }
 }

@@ -20,13 +20,13 @@ public class WindaScene : TimedCutScene {
 		
 		
 		
-		ShopPlayer playerswithkitty = gameEngine.getCurrentPlayerData();
+		ShopPlayer playerData = gameEngine.getCurrentPlayerData();
 		// The copy from an earlier start goes before a fresh one is made.
 		if (currentPlayer != null)
 			Destroy(currentPlayer);
 
 		// The copy takes its position, parent and scale from playerPosition.
-		GameObject playerObject = Instantiate(playerswithkitty.playablePlayer.gameObject) as GameObject;
+		GameObject playerObject = Instantiate(playerData.playablePlayer.gameObject) as GameObject;
 		playerObject.transform.position = playerPosition.position;
 		playerObject.transform.parent = playerPosition.parent;
 		playerObject.transform.localScale =playerPosition.localScale;
@@ -34,7 +34,7 @@ public class WindaScene : TimedCutScene {
 		currentPlayer = playerObject;
 		player = currentPlayer.GetComponent<Player>();
 		// The copy is initialised without an environment.
-		player.init(null, playerswithkitty);
+		player.init(null, playerData);
 	}
 	
 	public override void onCutSceneHidden ()
