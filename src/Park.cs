@@ -313,13 +313,11 @@ public class Park : MonoBehaviour {
         }
         if (buildingsDict.ContainsKey(treasureId)) {
             buildingsDict[treasureId].showLevel(level, upgradeCounter);
-            // The first show activates the building and adds it to allBuilds unless it is already
-            // listed; repeated calls only update its level.
+            // The first show activates the building, which loadBuilding has already put in
+            // allBuilds; repeated calls only update its level.
             if (!buildingsDict[treasureId].gameObject.activeInHierarchy) {
                 Debug.Log("Showing building: " + treasureId);
                 buildingsDict[treasureId].gameObject.SetActive(true);
-                if (!allBuilds.Contains(buildingsDict[treasureId].transform))
-                    allBuilds.Add(buildingsDict[treasureId].transform);
             }
         }
     }
