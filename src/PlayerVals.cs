@@ -474,25 +474,6 @@ public class PlayerVals : MonoBehaviour
         values[(int)ValueType.CHECKPOINT].save();
     }
 
-    Dictionary<int, int> getLevelDictionary(Dictionary<int, LevelData> lev)
-    {
-        Dictionary<int, int> dict = new Dictionary<int, int>();
-        Dictionary<int, LevelData>.Enumerator e = lev.GetEnumerator();
-
-        while (e.MoveNext())
-        {
-            int index = e.Current.Key;
-
-            LevelData l = e.Current.Value;
-
-            int chNumber = l.consumedCheckpoints.Count;
-
-            dict.Add(index, chNumber);
-        }
-
-        return dict;
-    }
-
     public void setStartingLevel(int lev, int checkpoint)
     {
         startWorldIndex = lev;
